@@ -1,0 +1,51 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks each diagonal ray up to the first occupied cell. That cell is included only if it can be
+/// captured.
+/// </summary>
+public class BishopGuide : IGuide
+{
+    public void Create(int column, int row, string color)
+    {
+        for (int k = column - 1, r = row - 1; k >= 0 && r >= 0; r--, k--)
+        {
+            if (Board.CellIsFree(k, r) || Board.CellCanBeEaten(k, r, color))
+            {
+                Guide.AddCell(k, r);
+                if (!Board.CellIsFree(k, r)) break;
+            }
+            else break;
+        }
+        // k + 1 + r - (r--) reads r before the decrement and cancels out, so k rises by 1 while r
+        // falls by 1. Example: k=3,r=5 gives k=4,r=4.
+        for (int k = column + 1, r = row - 1; k < 8 && r >= 0; k = k + 1 + r - (r--))
+        {
+            if (Board.CellIsFree(k, r) || Board.CellCanBeEaten(k, r, color))
+            {
+                Guide.AddCell(k, r);
+                if (!Board.CellIsFree(k, r)) break;
+            }
+            else break;
+        }
+        // Same trick: k falls by 1 while r++ raises r by 1.
+        for (int k = column - 1, r = row + 1; k >= 0 && r < 8; k = k - 1 + r - (r++))
+        {
+            if (Board.CellIsFree(k, r) || Board.CellCanBeEaten(k, r, color))
+            {
+                Guide.AddCell(k, r);
+                if (!Board.CellIsFree(k, r)) break;
+            }
+            else break;
+        }
+        for (int k = column + 1, r = row + 1; k < 8 && r < 8; k = k + 1 + r - (r++))
+        {
+            if (Board.CellIsFree(k, r) || Board.CellCanBeEaten(k, r, color))
+            {
+                Guide.AddCell(k, r);
+                if (!Board.CellIsFree(k, r)) break;
+            }
+            else break;
+        }
+    }
+}

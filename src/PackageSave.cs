@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PackageSave {
+    /// <summary>
+    /// One int per level, sized by Globals.numLevelsInPackage.
+    /// </summary>
+    public int[] levels = new int[Globals.numLevelsInPackage];
+    public int test;
+    public int playChess;
+}
