@@ -139,6 +139,11 @@ public class Map : MonoBehaviour {
 		fullVersionPanel.SetActive (true);
 		} 
 
+	public void SignUpButton(){
+		Sounds.UIClick ();
+		SceneManager.LoadScene ("SignUp");
+	}
+
 	public void CloseFullVersionPanel(){
 		fullVersionPanel.SetActive (false);
 		parentalGatePanel.SetActive (false);

@@ -81,13 +81,13 @@ public class SignUp : MonoBehaviour {
 					errorText.text = string.Empty;
 					SaveLoad.savedUser.name = usernameField.text;
 					SaveLoad._userId = lrc.userId;
-					SaveLoad.Save ();
 					// Copies progress saved under "Userdemo" to the new user's key and then
 					// deletes the old one, so play before sign-up carries over. The copy must come
 					// before the delete.
 					string valueOfDemo = PlayerPrefs.GetString ("Userdemo");
 					PlayerPrefs.SetString ("User"+lrc.userId, valueOfDemo);
 					PlayerPrefs.DeleteKey ("Userdemo");
+					SaveLoad.Save ();
 					SaveLoad.SaveUserId (lrc.userId);
 					SceneManager.LoadScene ("BuyFullVersion");
 				}
