@@ -20,8 +20,7 @@ public class GetReady : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Advances the countdown by one step; something external must call it about once a second.
-    /// With count 3 it shows "3", then "2", "1", "Go!", and on the fifth call (count -1) it
+    /// Advances the countdown by one step; GetReadyStart invokes it once a second. With count 3 it shows "3", then "2", "1", "Go!", and on the fifth call (count -1) it
     /// finishes.
     /// </summary>
     public void GetReadySecond()
@@ -63,6 +62,8 @@ public class GetReady : MonoBehaviour {
         instance.countdownHolder.SetActive(true);
         // Starts at 3 so the first GetReadySecond call shows "3".
         count = 3;
+        instance.CancelInvoke();
+        instance.InvokeRepeating("GetReadySecond", 0f, 1f);
     }
 
     /// <summary>
@@ -71,6 +72,7 @@ public class GetReady : MonoBehaviour {
     /// </summary>
     public static void GetReadyFinish()
     {
+        instance.CancelInvoke();
         instance.countdown.GetComponent<Text>().text = string.Empty;
         instance.countdownHolder.SetActive(false);
         Game.paused = false;
