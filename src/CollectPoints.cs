@@ -20,6 +20,7 @@ public class CollectPoints : GameMode
         // Lose is driven by the move counter running out; this mode sets no time limit.
         CountDownMoves.Reset(Files.GetLimitNumMoves(Game.numLevel));
         numPoints = Files.GetNumPoints(Game.numLevel);
+        numPointsCollected = 0;
         PointsSlider.slider.Reset(0, numPoints, 5f);
         Game.paused = false;
         Game.piecesActive = true;
@@ -78,6 +79,15 @@ public class CollectPoints : GameMode
 
         Board.MoveCellObject(piece, newX, newY);
 
-        CountDownMoves.countDown.Moved();
+        // Reaching the points ends the level without spending the move, so its last move can't
+        // also lose it.
+        if (numPointsCollected >= numPoints)
+        {
+            Success();
+        }
+        else
+        {
+            CountDownMoves.countDown.Moved();
+        }
     }
 }
