@@ -163,9 +163,25 @@ public class Guide : MonoBehaviour
         return piecesAndKingsInGuide;
     }
 
+    /// <summary>
+    /// Returns {fromX, fromY, toX, toY} of a random guide move of a piece of that colour. The guide
+    /// is left empty.
+    /// </summary>
     public static int[] GetRandomMove(string color)
     {
-        int[] pieceMoved = new int[2];
-        return pieceMoved;
+        List<int[]> moves = new List<int[]>();
+        foreach (var g in Board.boardArray)
+        {
+            if (g != null && g.GetComponent<Piece>() != null && g.GetComponent<Piece>().color == color)
+            {
+                Piece piece = g.GetComponent<Piece>();
+                CreateGuide(piece);
+                for (int x = 0; x < 8; x++)
+                    for (int y = 0; y < 8; y++)
+                        if (IsInGuide(x, y)) moves.Add(new[] { piece.x, piece.y, x, y });
+            }
+        }
+        CleanGuide();
+        return moves[Random.Range(0, moves.Count)];
     }
 }

@@ -136,10 +136,18 @@ public class PlayChess : GameMode {
                 EndGame ();
             }
         } else {
-            
-            int[] move = Guide.GetRandomMove ("Black");
 
-            ComputerMoved (ToUCIMove (move [0], move [1], move [2], move [3]));
+            SendPosition ();
+
+            GetGameState ();
+
+            if (state == string.Empty) {
+                int[] move = Guide.GetRandomMove ("Black");
+
+                ComputerMoved (ToUCIMove (move [0], move [1], move [2], move [3]));
+            } else {
+                EndGame ();
+            }
         }
     }
 
