@@ -325,8 +325,8 @@ namespace UnityEngine
                 if (set.Contains(co.owner.m_GameObject)) co.done = true;
         }
 
-        /// <summary>Runs the coroutine to its next yield: a nested IEnumerator (a CustomYieldInstruction is
-        /// one) runs inside it at once; anything else is waited for.</summary>
+        /// <summary>Runs the coroutine to its next yield: a nested IEnumerator runs inside it at once;
+        /// anything else, a CustomYieldInstruction too, is waited for from the next frame on.</summary>
         static void Advance(Coroutine co)
         {
             while (!co.done)
@@ -339,7 +339,7 @@ namespace UnityEngine
                 if (co.done) return;
                 if (!more) { co.stack.Pop(); continue; }
                 object y = e.Current;
-                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
+                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.stack.Push(nested); continue; }
                 co.waitFor = y;
                 co.lastFrame = Time.frame;
                 if (y is WaitForSeconds w) co.resumeAt = Time.now + w.seconds;
@@ -362,6 +362,7 @@ namespace UnityEngine
                     if (co.lastFrame == Time.frame) continue;
                     bool ready = co.waitFor is WaitForSeconds ? Time.now + Eps >= co.resumeAt
                         : co.waitFor is Coroutine other ? other.done
+                        : co.waitFor is CustomYieldInstruction instruction ? !instruction.keepWaiting
                         : true;
                     if (!ready) continue;
                     advanced.Add(co);

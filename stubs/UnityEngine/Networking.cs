@@ -22,13 +22,14 @@ namespace UnityEngine
 
         volatile bool m_Done;
         string m_Error, m_Text = "";
+        readonly Task m_Request;
 
         /// <summary>Starts the POST at once; error stays null on success and holds the message when the
         /// server is unreachable or answers with an error status.</summary>
         public WWW(string url, WWWForm form)
         {
             var content = new FormUrlEncodedContent(form.fields);
-            Task.Run(async () =>
+            m_Request = Task.Run(async () =>
             {
                 try
                 {
@@ -49,7 +50,9 @@ namespace UnityEngine
         public bool isDone { get { return m_Done; } }
         public string error { get { return m_Done ? m_Error : null; } }
         public string text { get { return m_Done ? m_Text : ""; } }
-        public override bool keepWaiting { get { return !m_Done; } }
+        /// <summary>Frames are simulated, not timed, so a coroutine waiting on the request waits for
+        /// the network here (30 s at most), and runs on in the next frame, as in a real-time frame.</summary>
+        public override bool keepWaiting { get { m_Request.Wait(TimeSpan.FromSeconds(30)); return !m_Done; } }
     }
 }
 
