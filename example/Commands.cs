@@ -58,6 +58,8 @@ public static class Commands
     public static Component Find(string typeName)
     {
         Type type = typeof(Game).Assembly.GetType(typeName) ?? typeof(InAppBrowserBridge).Assembly.GetType(typeName) ?? typeof(Text).Assembly.GetType(typeName);
+        if (type == null)
+            return null;
         UnityEngine.Object[] found = UnityEngine.Object.FindObjectsOfType(type, true);
         return (Component)(found.FirstOrDefault(c => ((Component)c).gameObject.activeInHierarchy) ?? found.FirstOrDefault());
     }
@@ -68,9 +70,22 @@ public static class Commands
         string[] words = arg.Split(' ', 2);
         int dot = words[0].LastIndexOf('.');
         Component component = Find(words[0].Substring(0, dot));
+        if (component == null)
+        {
+            Console.WriteLine("no " + words[0].Substring(0, dot) + " on this screen");
+            return;
+        }
         MethodInfo method = component.GetType().GetMethod(words[0].Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
         object[] parameters = method.GetParameters().Select(p => Convert.ChangeType(words[1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-        method.Invoke(method.IsStatic ? null : component, parameters);
+        try
+        {
+            method.Invoke(method.IsStatic ? null : component, parameters);
+        }
+        catch (TargetInvocationException e)
+        {
+            // As in Unity, an exception in a click handler is logged and the game goes on.
+            Debug.LogError(e.InnerException);
+        }
     }
 
     /// <summary>Typing into the InputField, or setting the Toggle, that Type.field (or field[i]) holds.</summary>
@@ -158,6 +173,8 @@ public static class Commands
             screen.Append("   a b c d e f g h  (PNBRQK white, pnbrqk black, m monster, o hole, t target, c cup, * highlighted)\n");
         }
         screen.Append("panels: " + string.Join(", ", Scenes.panels.Where(p => p != null && p.activeInHierarchy).Select(p => p.name)) + "\n");
+        foreach (var stars in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.name.ToLower().StartsWith("star")).GroupBy(i => i.transform.parent.name))
+            screen.Append("stars " + stars.Key + ": " + stars.Count(i => i.sprite == null || !i.sprite.name.ToLower().Contains("inactive")) + " of " + stars.Count() + " lit\n");
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             if (text.enabled && !string.IsNullOrEmpty(text.text))
                 screen.Append("  " + text.name + ": " + text.text.Replace("\n", " / ") + "\n");

@@ -365,9 +365,8 @@ public static class Scenes
         {
             GameObject level = Add<Image>("Level_" + i).gameObject;
             Obj("LockNew", level, false);
-            Obj("Star1", level);
-            Obj("Star2", level);
-            Obj("Star3", level);
+            for (int j = 1; j <= 3; j++)
+                Add<Image>("Star" + j, level);
             Obj("CupPlayChess", level);
             Obj("CupTimeTrial", level);
         }
