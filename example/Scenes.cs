@@ -345,7 +345,7 @@ public static class Scenes
             TextObj("numStars", stats);
             TextObj("numCups", stats);
         }
-        Panel("InfoPanel", null, true, "choose world").AddComponent<InfoPanel>();
+        Panel("InfoPanel", null, true).AddComponent<InfoPanel>();
         GameObject rocket = Obj("Rocket");
         rocket.AddComponent<AudioSource>();
         rocket.AddComponent<JetSound>();
