@@ -81,6 +81,10 @@ public class MenuScript : MonoBehaviour
                 InAppBrowser.OpenURL(SplashScreen._samlLogoutURL, options);
                 SceneManager.LoadScene("Login");
             }
+            else
+            {
+                SceneManager.LoadScene("Login");
+            }
         }
         else
         {
