@@ -349,8 +349,10 @@ public static class Scenes
         GameObject rocket = Obj("Rocket");
         rocket.AddComponent<AudioSource>();
         rocket.AddComponent<JetSound>();
-        Settings();
+        // Unity's script execution order: the scene's Escape handler looks at the settings panel
+        // before the panel closes itself on the same key.
         Obj("ChooseMap").AddComponent<ChooseMap>();
+        Settings();
     }
 
     static void BuildMap(int world)
@@ -358,7 +360,6 @@ public static class Scenes
         Common();
         StarsCounter counter = Obj("StarsCounter").AddComponent<StarsCounter>();
         counter.texts = new[] { TextObj("Rating", counter.gameObject).gameObject };
-        Settings();
         Panel("MapPanel", null, true, "app");
 
         for (int i = 0; i < Files.files[world].Length; i++)
@@ -370,6 +371,12 @@ public static class Scenes
             Obj("CupPlayChess", level);
             Obj("CupTimeTrial", level);
         }
+
+        // Unity's script execution order: Map's Escape handler looks at the package and settings
+        // panels before they close themselves on the same key.
+        Map map = Obj("Map").AddComponent<Map>();
+        map.fullVersionPanel = Panel("FullVersionPanel", null, false, "full version", "sign up", "close");
+        map.parentalGatePanel = Gate("ParentalGatePanel").gameObject;
 
         Levels levels = Add<Levels>("Levels");
         levels.Panel = Panel("LevelsPanel", null, false, "time trial", "play chess", "bonus");
@@ -385,9 +392,7 @@ public static class Scenes
         levels.panelPrevButton = Add<Button>("PanelPrevButton", levels.Panel);
         levels.panelPrevButton.gameObject.AddComponent<Image>();
 
-        Map map = Obj("Map").AddComponent<Map>();
-        map.fullVersionPanel = Panel("FullVersionPanel", null, false, "full version", "sign up", "close");
-        map.parentalGatePanel = Gate("ParentalGatePanel").gameObject;
+        Settings();
     }
 
     static void BuildGame()
