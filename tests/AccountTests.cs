@@ -1,0 +1,184 @@
+// Jobs 1-5, 33, 35: start-up, log in, school login, try free, sign up, show the password, the
+// BuyFullVersion screen; through the example's scenes with the player's commands.
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class AccountTests
+{
+    static string TextOf(string name)
+    {
+        return GameObject.Find(name).GetComponent<Text>().text;
+    }
+
+    static bool Active(string name)
+    {
+        GameObject o = GameObject.Find(name);
+        return o != null && o.activeInHierarchy;
+    }
+
+    [Fact]
+    public void StartUp_LoginWithoutSavedUser_MenuWithOne_DebugStartOpensTheLevel()
+    {
+        Harness.Start();
+        Assert.Equal("Login", Harness.Scene);
+
+        string prefs = Harness.NewPrefs();
+        string save = Harness.StoreProfile("anna", new User("Anna"));
+        PlayerPrefs.SetString("userID", "anna");
+        Harness.Start(prefs: prefs);
+        Assert.Equal("Menu", Harness.Scene);
+        Assert.Equal("Anna", TextOf("CurrentUserButtonText"));
+
+        // The debug start: a profile saved as PlayerPrefs holds it, world 2, package 1, level 3.
+        Scenes.debugSave = Path.GetTempFileName();
+        File.WriteAllText(Scenes.debugSave, save);
+        Scenes.debugWorld = 2;
+        Scenes.debugPackage = 1;
+        Scenes.debugLevel = 3;
+        Harness.Do("scene SplashScreen", "wait 1");
+        Assert.Equal("Game", Harness.Scene);
+        Assert.Equal(1, Levels.numWorld);
+        Assert.Equal(0, Game.numLevelPackage);
+        Assert.Equal(2, Game.numLevel);
+        Assert.Equal("Anna", SaveLoad.savedUser.name);
+        Assert.Contains("mode " + Files.GetMode(2) + ", level 2", Commands.Show());
+        Assert.Empty(Frames.Exceptions);
+    }
+
+    [Fact]
+    public void LogIn_ErrorsThenReturnLogsInAndRemembersTheUser()
+    {
+        string id = Harness.Account("lena", "secret1");
+        string prefs = Harness.NewPrefs();
+        Harness.StoreProfile(id, new User("Lena"));
+        Harness.Start(prefs: prefs);
+        Login login = (Login)Commands.Find("Login");
+
+        Globals.serverURL = "http://127.0.0.1:" + Harness.FreePort() + "/";
+        Harness.Do("set Login.usernameField lena", "set Login.passwordField secret1", "call Login.LoginButtonClicked", "wait 1");
+        Assert.Equal("No internet connection", login.errorText.text);
+        Globals.serverURL = Harness.ServerUrl;
+        Harness.Do("set Login.passwordField wrong", "call Login.LoginButtonClicked", "wait 1");
+        Assert.Equal("Wrong password [401]", login.errorText.text);
+        Assert.Equal("Login", Harness.Scene);
+        Assert.Contains("OpenURL: " + Harness.ServerUrl, Harness.Do("call Login.ForgotPasswordButton"));
+
+        login.usernameField.Select();
+        Harness.Do("key Tab");
+        Assert.True(login.passwordField.isFocused);
+        Harness.Do("set Login.passwordField secret1", "set Login.rememberMeToggle on", "key Return", "wait 1");
+        Assert.Equal("Menu", Harness.Scene);
+        Assert.Equal("Lena", TextOf("CurrentUserButtonText"));
+        Assert.Equal(id, PlayerPrefs.GetString("userID2"));
+
+        // Next start: "Login as" the remembered user, then sign out and forget him.
+        Harness.Start(prefs: prefs);
+        Assert.True(Active("PanelWithSavedUser"));
+        Assert.Equal("Login as\nLena", TextOf("LoginAsText"));
+        Harness.Do("call Login.LoginAsButton", "wait 1");
+        Assert.Equal("Lena", TextOf("CurrentUserButtonText"));
+        Harness.Do("call MenuScript.SignOutButton", "call Login.ForgetUserButton");
+        Assert.True(Active("PanelNoSavedUser"));
+        Assert.False(PlayerPrefs.HasKey("userID2"));
+        Assert.Empty(Frames.Exceptions);
+    }
+
+    [Fact]
+    public void SchoolLogin_OpensThePageAndTheMessageLogsIn()
+    {
+        Harness.Start();
+        Assert.Contains("OpenURL: http://localhost:3000/samlLogin?redirect_uri=", Harness.Do("call Login.LoginEducationButtonClicked"));
+        Harness.Do("js logout", "wait 1");
+        Assert.Equal("Login", Harness.Scene);
+        Harness.Do("js school42", "wait 1");
+        Assert.Equal("Menu", Harness.Scene);
+        Assert.Equal("school42", SaveLoad._userId);
+        Assert.Equal("school42", PlayerPrefs.GetString("userID2"));
+
+        // Phones: the page opens in the in-app browser, and signing out opens the school's sign-out.
+        Harness.Start(RuntimePlatform.Android);
+        Assert.Contains("InAppBrowser: open http://localhost:3000/samlLogin?redirect_uri=mobile", Harness.Do("call Login.LoginEducationButtonClicked"));
+        Harness.Do("js school42", "wait 1");
+        Assert.Contains("InAppBrowser: open http://localhost:3000/samlLogout?redirect_uri=mobile", Harness.Do("call MenuScript.SignOutButton"));
+        Assert.Equal("Login", Harness.Scene);
+
+        // Desktop has no school sign-out page: signing out returns to Login.
+        Harness.Start();
+        Harness.Do("js school42", "wait 1", "call MenuScript.SignOutButton");
+        Assert.Equal("Login", Harness.Scene);
+    }
+
+    [Fact]
+    public void TryFree_OpensTheMenuWithTheDemoProfile()
+    {
+        Harness.Start();
+        Harness.Do("call Login.TryNowFreeButtonClicked");
+        Assert.Equal("Menu", Harness.Scene);
+        Assert.Equal("Free Version", TextOf("CurrentUserButtonText"));
+        Assert.False(Active("ManageAccountButton"));
+        // Signing out and trying free again brings back the demo's progress.
+        SaveLoad.savedUser.CompletedLevel(0, 0, 0, 2);
+        Harness.Do("call MenuScript.SignOutButton", "call Login.TryNowFreeButtonClicked");
+        Assert.Equal("Free Version", TextOf("CurrentUserButtonText"));
+        Assert.Equal(2, SaveLoad.savedUser.worlds[0].packages[0].levels[0]);
+    }
+
+    [Fact]
+    public void SignUp_FromALockedPackage_StoresTheNewProfileAndOpensBuyFullVersion()
+    {
+        Harness.Account("taken", "pw");
+        Harness.DemoMap(0);
+        SaveLoad.savedUser.CompletedLevel(0, 0, 0, 3);
+        Harness.Do("call Map.LevelClick 2", "call Map.SignUpButton");
+        Assert.Equal("SignUp", Harness.Scene);
+        Harness.Do("call SignUp.BackButtonClick");
+        Assert.Equal("Map1", Harness.Scene);
+
+        Harness.Do("call Map.LevelClick 2", "call Map.SignUpButton", "call SignUp.SignUpButtonClick", "wait 1");
+        SignUp signUp = (SignUp)Commands.Find("SignUp");
+        Assert.Equal("Username and password are required ", signUp.errorText.text);
+        Harness.Do("set SignUp.usernameField taken", "set SignUp.passwordField pw", "call SignUp.SignUpButtonClick", "wait 1");
+        Assert.Equal("Username already taken ", signUp.errorText.text);
+        Assert.Equal("SignUp", Harness.Scene);
+
+        Harness.Do("set SignUp.usernameField maja", "key Return", "wait 1");
+        Assert.Equal("BuyFullVersion", Harness.Scene);
+        string id = PlayerPrefs.GetString("userID");
+        Assert.Equal("maja", Harness.SavedProfile(id).name);
+        Assert.Equal(3, Harness.SavedProfile(id).worlds[0].packages[0].levels[0]);
+        Assert.False(PlayerPrefs.HasKey("Userdemo"));
+
+        Harness.Do("scene SignUp", "call SignUp.ClickToLoginButtonClick");
+        Assert.Equal("Login", Harness.Scene);
+        Assert.Empty(Frames.Exceptions);
+    }
+
+    [Fact]
+    public void ViewPassword_ShowsThePasswordWhilePressed()
+    {
+        Harness.Start();
+        ViewPassword view = (ViewPassword)Commands.Find("ViewPassword");
+        view.OnPointerDown(new PointerEventData(EventSystem.current));
+        Assert.Equal(InputField.ContentType.Standard, view.password.contentType);
+        view.OnPointerExit();
+        Assert.Equal(InputField.ContentType.Password, view.password.contentType);
+    }
+
+    [Fact]
+    public void BuyFullVersion_OpensAndPaidPackagesStayLocked()
+    {
+        Harness.Start(RuntimePlatform.Android);
+        Harness.Do("call Login.TryNowFreeButtonClicked", "scene BuyFullVersion");
+        Assert.True(Active("AndroidPanel"));
+        Assert.False(Active("WebglPanel"));
+        Assert.False(SaveLoad.savedUser.isFullVersion(0));
+
+        Harness.Do("scene SpaceMap", "call ChooseMap.ChooseMapButton 0", "call Map.LevelClick 2");
+        Assert.True(GameObject.Find("Level_2").transform.Find("LockNew").gameObject.activeSelf);
+        Assert.True(Active("FullVersionPanel"));
+        Assert.False(Active("LevelsPanel"));
+    }
+}
