@@ -260,6 +260,7 @@ public class Files : MonoBehaviour {
     public static void ReadMoveFromFile(string move, string color = "")
     {
         Game.isEnPassant = false;
+        Game.isPromotion = false;
 		if (move.IndexOf("#") != -1)
 		{
 			Game.isMate = true;
