@@ -122,6 +122,9 @@ public class SpecialAgent : GameMode {
             }
 
             Game.instance.Mistake ();
+        } else if (cell != null) {
+            // A taken piece that stays taken leaves the board.
+            cell.GetComponent<CellObject> ().RemoveThis ();
         }
     }
         
