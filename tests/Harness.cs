@@ -61,6 +61,7 @@ public static class Harness
         Globals.numWorld = 1;
         SaveLoad.savedUser = null;
         Instructions.isActive = false;
+        Game.isPromotion = false; // as in a new process: a castling read keeps an earlier promotion's flag
         SettingsPanel.isActive = false;
         Levels.numPackage = -1;
         if (!registered)
@@ -130,6 +131,13 @@ public static class Harness
         foreach (string square in squares.Split(' '))
             cells += Array.Find(rows, row => row.StartsWith(square[1] + " "))[3 + 2 * (square[0] - 'a')];
         return cells;
+    }
+
+    /// <summary>The text `show` prints for that Text object, or null when none is shown.</summary>
+    public static string Shown(string name)
+    {
+        string line = Array.Find(Commands.Show().Split('\n'), l => l.StartsWith("  " + name + ": "));
+        return line == null ? null : line.Substring(name.Length + 4);
     }
 
     /// <summary>The drag of the move the level expects next (Game.moveFrom to Game.moveTo).</summary>
