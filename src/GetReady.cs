@@ -20,8 +20,8 @@ public class GetReady : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Advances the countdown by one step; GetReadyStart invokes it once a second. With count 3 it shows "3", then "2", "1", "Go!", and on the fifth call (count -1) it
-    /// finishes.
+    /// Advances the countdown by one step; GetReadyStart invokes it once a second. With count 3
+    /// it shows "3", then "2", "1", "Go!", and on the fifth call (count -1) it finishes.
     /// </summary>
     public void GetReadySecond()
     {
