@@ -8,17 +8,6 @@ using Xunit;
 
 public class AccountTests
 {
-    static string TextOf(string name)
-    {
-        return GameObject.Find(name).GetComponent<Text>().text;
-    }
-
-    static bool Active(string name)
-    {
-        GameObject o = GameObject.Find(name);
-        return o != null && o.activeInHierarchy;
-    }
-
     [Fact]
     public void StartUp_LoginWithoutSavedUser_MenuWithOne_DebugStartOpensTheLevel()
     {
@@ -30,7 +19,7 @@ public class AccountTests
         PlayerPrefs.SetString("userID", "anna");
         Harness.Start(prefs: prefs);
         Assert.Equal("Menu", Harness.Scene);
-        Assert.Equal("Anna", TextOf("CurrentUserButtonText"));
+        Assert.Equal("Anna", Harness.TextOf("CurrentUserButtonText"));
 
         // The debug start: a profile saved as PlayerPrefs holds it, world 2, package 1, level 3.
         Scenes.debugSave = Path.GetTempFileName();
@@ -71,17 +60,17 @@ public class AccountTests
         Assert.True(login.passwordField.isFocused);
         Harness.Do("set Login.passwordField secret1", "set Login.rememberMeToggle on", "key Return", "wait 1");
         Assert.Equal("Menu", Harness.Scene);
-        Assert.Equal("Lena", TextOf("CurrentUserButtonText"));
+        Assert.Equal("Lena", Harness.TextOf("CurrentUserButtonText"));
         Assert.Equal(id, PlayerPrefs.GetString("userID2"));
 
         // Next start: "Login as" the remembered user, then sign out and forget him.
         Harness.Start(prefs: prefs);
-        Assert.True(Active("PanelWithSavedUser"));
-        Assert.Equal("Login as\nLena", TextOf("LoginAsText"));
+        Assert.True(Harness.Active("PanelWithSavedUser"));
+        Assert.Equal("Login as\nLena", Harness.TextOf("LoginAsText"));
         Harness.Do("call Login.LoginAsButton", "wait 1");
-        Assert.Equal("Lena", TextOf("CurrentUserButtonText"));
+        Assert.Equal("Lena", Harness.TextOf("CurrentUserButtonText"));
         Harness.Do("call MenuScript.SignOutButton", "call Login.ForgetUserButton");
-        Assert.True(Active("PanelNoSavedUser"));
+        Assert.True(Harness.Active("PanelNoSavedUser"));
         Assert.False(PlayerPrefs.HasKey("userID2"));
         Assert.Empty(Frames.Exceptions);
     }
@@ -117,12 +106,12 @@ public class AccountTests
         Harness.Start();
         Harness.Do("call Login.TryNowFreeButtonClicked");
         Assert.Equal("Menu", Harness.Scene);
-        Assert.Equal("Free Version", TextOf("CurrentUserButtonText"));
-        Assert.False(Active("ManageAccountButton"));
+        Assert.Equal("Free Version", Harness.TextOf("CurrentUserButtonText"));
+        Assert.False(Harness.Active("ManageAccountButton"));
         // Signing out and trying free again brings back the demo's progress.
         SaveLoad.savedUser.CompletedLevel(0, 0, 0, 2);
         Harness.Do("call MenuScript.SignOutButton", "call Login.TryNowFreeButtonClicked");
-        Assert.Equal("Free Version", TextOf("CurrentUserButtonText"));
+        Assert.Equal("Free Version", Harness.TextOf("CurrentUserButtonText"));
         Assert.Equal(2, SaveLoad.savedUser.worlds[0].packages[0].levels[0]);
     }
 
@@ -172,13 +161,13 @@ public class AccountTests
     {
         Harness.Start(RuntimePlatform.Android);
         Harness.Do("call Login.TryNowFreeButtonClicked", "scene BuyFullVersion");
-        Assert.True(Active("AndroidPanel"));
-        Assert.False(Active("WebglPanel"));
+        Assert.True(Harness.Active("AndroidPanel"));
+        Assert.False(Harness.Active("WebglPanel"));
         Assert.False(SaveLoad.savedUser.isFullVersion(0));
 
         Harness.Do("scene SpaceMap", "call ChooseMap.ChooseMapButton 0", "call Map.LevelClick 2");
         Assert.True(GameObject.Find("Level_2").transform.Find("LockNew").gameObject.activeSelf);
-        Assert.True(Active("FullVersionPanel"));
-        Assert.False(Active("LevelsPanel"));
+        Assert.True(Harness.Active("FullVersionPanel"));
+        Assert.False(Harness.Active("LevelsPanel"));
     }
 }

@@ -183,4 +183,15 @@ public static class Harness
             return JsonDocument.Parse(answer).RootElement.GetProperty("userId").GetString();
         }
     }
+
+    public static string TextOf(string name)
+    {
+        return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    public static bool Active(string name)
+    {
+        GameObject o = GameObject.Find(name);
+        return o != null && o.activeInHierarchy;
+    }
 }

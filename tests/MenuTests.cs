@@ -9,17 +9,6 @@ using Xunit;
 
 public class MenuTests
 {
-    static string TextOf(string name)
-    {
-        return GameObject.Find(name).GetComponent<Text>().text;
-    }
-
-    static bool Active(string name)
-    {
-        GameObject o = GameObject.Find(name);
-        return o != null && o.activeInHierarchy;
-    }
-
     static string Stat(int world, string name)
     {
         return GameObject.Find("StatsMap" + world).transform.Find(name).GetComponent<Text>().text;
@@ -59,7 +48,7 @@ public class MenuTests
         Text name = GameObject.Find("CurrentUserButtonText").GetComponent<Text>();
         Assert.Equal("הנד", name.text);
         Assert.Same(Fonts.fonts[0], name.font);
-        Assert.True(Active("ManageAccountButton"));
+        Assert.True(Harness.Active("ManageAccountButton"));
         Assert.Contains("OpenURL: " + Harness.ServerUrl, Harness.Do("call MenuScript.ManageAccountButton"));
         Assert.Contains("OpenURL: https://play.google.com/store/account/subscriptions", Harness.Do("call MenuScript.ManageSubscriptionButton"));
         Assert.Contains("OpenURL: https://www.facebook.com/", Harness.Do("call MenuScript.FacebookButton"));
@@ -105,9 +94,9 @@ public class MenuTests
         Assert.Equal("Menu", Harness.Scene);
 
         Harness.Do("call MenuScript.PlayButton", "call ChooseMap.ChooseMapButton 0", "call Map.LevelClick 1");
-        Assert.False(Active("LevelsPanel"));
+        Assert.False(Harness.Active("LevelsPanel"));
         Harness.Do("call Map.LevelClick 2");
-        Assert.True(Active("FullVersionPanel"));
+        Assert.True(Harness.Active("FullVersionPanel"));
         Assert.Equal("Map1", PlayerPrefs.GetString("lastLoadedScene"));
         Harness.Do("call Map.CloseFullVersionPanel");
         Assert.Contains("OpenURL: https://www.chess-app.example/", Harness.Do("call Map.BelteVikApp"));
@@ -124,12 +113,12 @@ public class MenuTests
         Assert.False(Shown("LockNew", "Level_1"));
         Assert.True(Shown("LockNew", "Level_2"));
         Harness.Do("call Map.LevelClick 1");
-        Assert.True(Active("LevelsPanel"));
+        Assert.True(Harness.Active("LevelsPanel"));
         Assert.Empty(Frames.Exceptions);
 
         // Escape closes the open package panel only; with none open it leaves the map.
         Harness.Do("key Escape");
-        Assert.False(Active("LevelsPanel"));
+        Assert.False(Harness.Active("LevelsPanel"));
         Assert.Equal("Map1", Harness.Scene);
         Harness.Do("key Escape");
         Assert.Equal("Menu", Harness.Scene);
@@ -140,16 +129,16 @@ public class MenuTests
     {
         Harness.Start(RuntimePlatform.IPhonePlayer);
         Harness.Do("call Login.TryNowFreeButtonClicked", "call MenuScript.PlayButton", "call ChooseMap.ChooseMapButton 0", "call Map.BelteVikApp");
-        Assert.True(Active("ParentalGatePanel"));
+        Assert.True(Harness.Active("ParentalGatePanel"));
         ParentalGate gate = (ParentalGate)Commands.Find("ParentalGate");
         Match sum = Regex.Match(gate.questionText.text, @"(\d+) ([+-]) (\d+)");
         int a = int.Parse(sum.Groups[1].Value), b = int.Parse(sum.Groups[3].Value);
         int answer = sum.Groups[2].Value == "+" ? a + b : a - b;
 
         Assert.DoesNotContain("OpenURL", Harness.Do("set ParentalGate.answerText " + (answer + 1), "call ParentalGate.ContinueButtonAppstore"));
-        Assert.True(Active("ParentalGatePanel"));
+        Assert.True(Harness.Active("ParentalGatePanel"));
         Assert.Contains("OpenURL: https://itunes.apple.com/", Harness.Do("set ParentalGate.answerText " + answer, "call ParentalGate.ContinueButtonAppstore"));
-        Assert.False(Active("ParentalGatePanel"));
+        Assert.False(Harness.Active("ParentalGatePanel"));
     }
 
     [Fact]
@@ -163,13 +152,13 @@ public class MenuTests
         Harness.Do("call MenuScript.PlayButton", "call ChooseMap.ChooseMapButton 0", "call Map.LevelClick 0");
         Levels levels = Levels.instance;
         Assert.Equal("Meet the pieces", levels.levelNameObject.GetComponent<Text>().text);
-        Assert.Equal("2", TextOf("BonusText"));
+        Assert.Equal("2", Harness.TextOf("BonusText"));
         Assert.False(levels.panelPrevButton.interactable);
         Assert.True(levels.panelNextButton.interactable);
 
         Harness.Do("call Levels.PanelNextButton");
         Assert.Equal("Set up the board", levels.levelNameObject.GetComponent<Text>().text);
-        Assert.False(Active("BonusPanel"));
+        Assert.False(Harness.Active("BonusPanel"));
         Assert.Equal("spriteLargeStarActive", levels.timeTrialButton.transform.Find("star2").GetComponent<Image>().sprite.name);
         Assert.Equal("spriteLargeStarInActive", levels.timeTrialButton.transform.Find("star3").GetComponent<Image>().sprite.name);
         Assert.True(levels.panelPrevButton.interactable);
@@ -178,7 +167,7 @@ public class MenuTests
         Harness.Do("call Levels.PanelPrevButton", "call Levels.PanelNextButton");
         Assert.False(levels.panelNextButton.interactable); // package 2 is paid
         Harness.Do("call Levels.PanelExit");
-        Assert.False(Active("LevelsPanel"));
+        Assert.False(Harness.Active("LevelsPanel"));
 
         Harness.Do("call Map.LevelClick 0", "call Levels.PanelLevelClick 3");
         Assert.Equal("Game", Harness.Scene);
@@ -198,20 +187,20 @@ public class MenuTests
     {
         Harness.DemoMap(1);
         Harness.Do("call Map.LevelClick 0", "call Levels.PanelLevelClick 0");
-        Assert.True(Active("InstructionsPanel1"));
+        Assert.True(Harness.Active("InstructionsPanel1"));
         Assert.StartsWith("Special moves: castling", Instructions.instructions.instructionsText.GetComponent<Text>().text);
         Assert.Equal("Bishop", Piece("d1"));
         Harness.Do("wait 2");
         Assert.Equal("Bishop", Piece("a4"));
 
         Harness.Do("call Instructions.PlayButton", "wait 1");
-        Assert.False(Active("InstructionsPanel1"));
+        Assert.False(Harness.Active("InstructionsPanel1"));
         Assert.Equal("King", Piece("e1"));
         Assert.Equal("Rook", Piece("h1"));
         Assert.Null(Piece("a4"));
 
         Harness.Do("call GameButtons.HelpButton", "wait 2");
-        Assert.True(Active("InstructionsPanel1"));
+        Assert.True(Harness.Active("InstructionsPanel1"));
         Assert.Equal("Bishop", Piece("a4"));
         Harness.Do("call Instructions.PlayButton", "wait 1");
         Assert.Equal("King", Piece("e1"));
@@ -229,7 +218,7 @@ public class MenuTests
         Assert.True(settings.soundToggle.GetComponent<Toggle>().isOn);
         Harness.Do("set SettingsPanel.languageToggles[2] on", "set SettingsPanel.piecesToggles[1] on", "set SettingsPanel.soundToggle off",
             "set SettingsPanel.musicToggle off", "set SettingsPanel.autoToggle on");
-        Assert.Equal("Jugar", TextOf("Text_play"));
+        Assert.Equal("Jugar", Harness.TextOf("Text_play"));
         User saved = Harness.SavedProfile("demo");
         Assert.Equal(2, saved.language);
         Assert.Equal(1, saved.pieces);
@@ -237,7 +226,7 @@ public class MenuTests
         Assert.False(saved.musicOn);
         Assert.True(saved.autoNextLevelOn);
         Harness.Do("key Escape");
-        Assert.False(Active("SettingsPanel"));
+        Assert.False(Harness.Active("SettingsPanel"));
         Harness.Do("call SettingsPanel.SignOutButton");
         Assert.Equal("Login", Harness.Scene);
     }
@@ -247,10 +236,10 @@ public class MenuTests
     {
         TryFree();
         Harness.Do("call SettingsPanel.SettingsLoad", "set SettingsPanel.languageToggles[2] on", "call MenuScript.PlayButton");
-        Assert.Equal("Primeros pasos", TextOf("Text_world0"));
+        Assert.Equal("Primeros pasos", Harness.TextOf("Text_world0"));
         string log = Harness.Do("call SettingsPanel.SettingsLoad", "set SettingsPanel.languageToggles[3] on");
         Assert.Contains("No translation in current language, taking English text: Text_world0", log);
-        Assert.Equal("First steps", TextOf("Text_world0"));
+        Assert.Equal("First steps", Harness.TextOf("Text_world0"));
         Assert.Equal("Space", Theme());
         Harness.Do("call ChooseMap.ChangeWorld 2");
         Assert.Equal("Water", Theme());
