@@ -43,7 +43,6 @@ namespace UnityEngine
         Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value) { m_Bools[name] = value; }
-        public bool GetBool(string name) { return m_Bools.TryGetValue(name, out bool v) && v; }
     }
 
     public sealed class BoxCollider2D : Behaviour { }

@@ -6,8 +6,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -114,14 +112,9 @@ namespace UnityEngine
                 CollectInChildren(child.gameObject, list, includeInactive);
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, SendMessageOptions.RequireReceiver);
-        }
-
         /// <summary>Calls the named method (any access level) on every MonoBehaviour of this object; an
         /// inactive object gets no message.</summary>
-        public void SendMessage(string methodName, SendMessageOptions options)
+        public void SendMessage(string methodName)
         {
             if (!activeInHierarchy) return;
             bool received = false;
@@ -133,7 +126,7 @@ namespace UnityEngine
                 received = true;
                 Lifecycle.CallMethod(mb, method);
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
