@@ -204,6 +204,16 @@ public static class Scenes
         return o;
     }
 
+    /// <summary>What a piece, monster or item on the board has besides its script.</summary>
+    static GameObject CellPrefab(string name, GameObject prefabs)
+    {
+        GameObject o = Obj(name, prefabs);
+        o.AddComponent<SpriteRenderer>();
+        o.AddComponent<Animator>();
+        o.AddComponent<BoxCollider2D>();
+        return o;
+    }
+
     static GameObject Effect(string name, bool loop = false, GameObject parent = null)
     {
         GameObject o = Obj(name, parent);
@@ -406,23 +416,14 @@ public static class Scenes
         GameObject dragComputer = Effect("DragParticleComputer", true, prefabs);
         GameObject cup = Effect("CupParticle", true, prefabs);
 
-        GameObject piece = Obj("Piece", prefabs);
+        GameObject piece = CellPrefab("Piece", prefabs);
         piece.tag = "Piece";
-        piece.AddComponent<SpriteRenderer>();
-        piece.AddComponent<Animator>();
-        piece.AddComponent<BoxCollider2D>();
         Piece pieceScript = piece.AddComponent<Piece>();
         pieceScript.dragParticle = drag;
         pieceScript.dragParticleComputer = dragComputer;
-        GameObject monster = Obj("Monster", prefabs);
-        monster.AddComponent<SpriteRenderer>();
-        monster.AddComponent<Animator>();
-        monster.AddComponent<BoxCollider2D>();
+        GameObject monster = CellPrefab("Monster", prefabs);
         monster.AddComponent<Monster>();
-        GameObject item = Obj("Item", prefabs);
-        item.AddComponent<SpriteRenderer>();
-        item.AddComponent<Animator>();
-        item.AddComponent<BoxCollider2D>();
+        GameObject item = CellPrefab("Item", prefabs);
         item.AddComponent<Item>().cupParticle = cup;
         GameObject cage = Obj("Cage", prefabs);
         cage.AddComponent<SpriteRenderer>();
