@@ -108,8 +108,9 @@ public class SplashScreen : MonoBehaviour
                     Levels.numWorld = numWorld - 1;
                     Game.numLevelPackage = numPackage - 1;
                     Game.numLevel = numLevel - 1;
-                    Game.mode = Files.GetMode(numLevel);
-                    Globals.numWorld = numWorld < 4 ? 1 : 2;
+                    Files.ReadFile(Files.files[numWorld - 1][numPackage - 1]);
+                    Game.mode = Files.GetMode(Game.numLevel);
+                    Globals.numWorld = numWorld <= 4 ? 1 : 2;
 
                     SceneManager.LoadScene("Game");
                 }

@@ -21,19 +21,19 @@ public class AccountTests
         Assert.Equal("Menu", Harness.Scene);
         Assert.Equal("Anna", Harness.TextOf("CurrentUserButtonText"));
 
-        // The debug start: a profile saved as PlayerPrefs holds it, world 2, package 1, level 3.
+        // The debug start: a profile saved as PlayerPrefs holds it, world 1, package 1, level 7
+        // (an EatAll board of that pack, past the last pack's 6 entries).
         Scenes.debugSave = Path.GetTempFileName();
         File.WriteAllText(Scenes.debugSave, save);
-        Scenes.debugWorld = 2;
+        Scenes.debugWorld = 1;
         Scenes.debugPackage = 1;
-        Scenes.debugLevel = 3;
+        Scenes.debugLevel = 7;
         Harness.Do("scene SplashScreen", "wait 1");
         Assert.Equal("Game", Harness.Scene);
-        Assert.Equal(1, Levels.numWorld);
+        Assert.Equal(0, Levels.numWorld);
         Assert.Equal(0, Game.numLevelPackage);
-        Assert.Equal(2, Game.numLevel);
         Assert.Equal("Anna", SaveLoad.savedUser.name);
-        Assert.Contains("mode " + Files.GetMode(2) + ", level 2", Commands.Show());
+        Assert.Contains("mode EatAll, level 6", Commands.Show());
         Assert.Empty(Frames.Exceptions);
     }
 
