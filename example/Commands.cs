@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -76,15 +77,20 @@ public static class Commands
             return;
         }
         MethodInfo method = component.GetType().GetMethod(words[0].Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
-        object[] parameters = method.GetParameters().Select(p => Convert.ChangeType(words[1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         try
         {
+            // A pointer handler gets the event a click gives it; any other parameter, the argument.
+            object[] parameters = method.GetParameters().Select(p => p.ParameterType == typeof(PointerEventData) ? new PointerEventData(EventSystem.current) : Convert.ChangeType(words[1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
             method.Invoke(method.IsStatic ? null : component, parameters);
         }
         catch (TargetInvocationException e)
         {
             // As in Unity, an exception in a click handler is logged and the game goes on.
             Debug.LogError(e.InnerException);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError("can't call " + arg + ": " + (method == null ? "no such handler" : e.Message));
         }
     }
 
@@ -107,7 +113,11 @@ public static class Commands
             target = ((Array)target).GetValue(index);
         GameObject o = target is GameObject ? (GameObject)target : ((Component)target).gameObject;
         if (o.GetComponent<InputField>() != null)
+        {
+            // Typing into a field is a click into it first.
+            o.GetComponent<InputField>().Select();
             o.GetComponent<InputField>().text = value;
+        }
         else
             o.GetComponent<Toggle>().isOn = value == "on" || value == "true";
     }
@@ -175,6 +185,8 @@ public static class Commands
         screen.Append("panels: " + string.Join(", ", Scenes.panels.Where(p => p != null && p.activeInHierarchy).Select(p => p.name)) + "\n");
         foreach (var stars in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.name.ToLower().StartsWith("star")).GroupBy(i => i.transform.parent.name))
             screen.Append("stars " + stars.Key + ": " + stars.Count(i => i.sprite == null || !i.sprite.name.ToLower().Contains("inactive")) + " of " + stars.Count() + " lit\n");
+        foreach (InputField field in UnityEngine.Object.FindObjectsOfType<InputField>())
+            screen.Append("  field " + field.name + ": " + (field.contentType == InputField.ContentType.Password ? new string('*', field.text.Length) : field.text) + (field.isFocused ? "  (focused)" : "") + "\n");
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             if (text.enabled && !string.IsNullOrEmpty(text.text))
                 screen.Append("  " + text.name + ": " + text.text.Replace("\n", " / ") + "\n");

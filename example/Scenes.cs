@@ -389,14 +389,19 @@ public static class Scenes
         map.parentalGatePanel = Gate("ParentalGatePanel").gameObject;
 
         Levels levels = Add<Levels>("Levels");
-        levels.Panel = Panel("LevelsPanel", null, false, "time trial", "play chess", "bonus");
+        levels.Panel = Panel("LevelsPanel", null, false, "time trial", "bonus");
         levels.levelNameObject = Label("level" + world + "-0", levels.Panel);
         levels.placeImage = Add<Image>("PlaceImage", levels.Panel).gameObject;
         levels.bonusPanel = Obj("BonusPanel", levels.Panel);
         levels.bonusText = TextObj("BonusText", levels.bonusPanel);
         levels.timeTrialButton = Obj("TimeTrialButton", levels.Panel);
         Images("star", Globals.TimeTrialNumProblems, levels.timeTrialButton);
-        levels.playChessButton = Obj("PlayChessButton", levels.Panel);
+        // As Unity's maps: play chess only in the worlds that have it.
+        if (Files.IsPlayChessPackage(world, 0))
+        {
+            levels.playChessButton = Obj("PlayChessButton", levels.Panel);
+            Label("play chess", levels.playChessButton);
+        }
         levels.panelNextButton = Add<Button>("PanelNextButton", levels.Panel);
         levels.panelNextButton.gameObject.AddComponent<Image>();
         levels.panelPrevButton = Add<Button>("PanelPrevButton", levels.Panel);

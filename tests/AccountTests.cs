@@ -2,7 +2,6 @@
 // BuyFullVersion screen; through the example's scenes with the player's commands.
 using System.IO;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -55,8 +54,7 @@ public class AccountTests
         Assert.Equal("Login", Harness.Scene);
         Assert.Contains("OpenURL: " + Harness.ServerUrl, Harness.Do("call Login.ForgotPasswordButton"));
 
-        login.usernameField.Select();
-        Harness.Do("key Tab");
+        Harness.Do("set Login.usernameField lena", "key Tab");
         Assert.True(login.passwordField.isFocused);
         Harness.Do("set Login.passwordField secret1", "set Login.rememberMeToggle on", "key Return", "wait 1");
         Assert.Equal("Menu", Harness.Scene);
@@ -133,7 +131,11 @@ public class AccountTests
         Assert.Equal("Username already taken ", signUp.errorText.text);
         Assert.Equal("SignUp", Harness.Scene);
 
-        Harness.Do("set SignUp.usernameField maja", "key Return", "wait 1");
+        Harness.Do("set SignUp.usernameField maja", "key Tab");
+        Assert.Equal("  (focused)", Harness.Shown("field EmailField"));
+        Harness.Do("key Tab");
+        Assert.Equal("**  (focused)", Harness.Shown("field PasswordField"));
+        Harness.Do("key Return", "wait 1");
         Assert.Equal("BuyFullVersion", Harness.Scene);
         string id = PlayerPrefs.GetString("userID");
         Assert.Equal("maja", Harness.SavedProfile(id).name);
@@ -149,11 +151,13 @@ public class AccountTests
     public void ViewPassword_ShowsThePasswordWhilePressed()
     {
         Harness.Start();
-        ViewPassword view = (ViewPassword)Commands.Find("ViewPassword");
-        view.OnPointerDown(new PointerEventData(EventSystem.current));
-        Assert.Equal(InputField.ContentType.Standard, view.password.contentType);
-        view.OnPointerExit();
-        Assert.Equal(InputField.ContentType.Password, view.password.contentType);
+        Harness.Do("set Login.passwordField secret", "call ViewPassword.OnPointerDown");
+        Assert.Equal("secret  (focused)", Harness.Shown("field PasswordField"));
+        Harness.Do("call ViewPassword.OnPointerExit");
+        Assert.Equal("******  (focused)", Harness.Shown("field PasswordField"));
+        Assert.Contains("can't call ViewPassword.OnPointerUp", Harness.Do("call ViewPassword.OnPointerUp"));
+        Harness.Do("scene SignUp", "set SignUp.passwordField pw", "call ViewPassword.OnPointerDown");
+        Assert.Equal("pw  (focused)", Harness.Shown("field PasswordField"));
     }
 
     [Fact]

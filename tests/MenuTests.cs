@@ -176,9 +176,15 @@ public class MenuTests
         Assert.Equal("Game", Harness.Scene);
         Assert.Equal("EatAll", Game.mode);
 
-        Harness.Do("call GameButtons.ExitButton", "call ChooseMap.ChooseMapButton 0", "call Map.LevelClick 0", "call Levels.PanelPlayChessClick");
-        Assert.Equal("Game", Harness.Scene);
+        // Play chess is offered from the third world on (here, for a full-version profile).
+        Harness.Do("call GameButtons.ExitButton", "call ChooseMap.ChooseMapButton 1", "call Map.LevelClick 0");
+        Assert.Null(Harness.Shown("Text_play chess"));
+        user.fullVersionNew = true;
+        Harness.Do("call Levels.PanelExit", "call Map.NextButton", "call Map.LevelClick 0");
+        Assert.Equal("Play chess", Harness.Shown("Text_play chess"));
+        Harness.Do("call Levels.PanelPlayChessClick", "call Instructions.PlayButton");
         Assert.Equal("PlayChess", Game.mode);
+        Assert.Equal("K", Harness.At("e1"));
         Assert.Empty(Frames.Exceptions);
     }
 
