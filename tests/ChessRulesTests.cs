@@ -17,7 +17,7 @@ public class ChessRulesTests
     /// <summary>A board of the Game scene set from a level's position.</summary>
     static void SetBoard(string position)
     {
-        Harness.OpenLevel(1, 1, 4, "Maze");
+        Harness.OpenLevel(1, 1, 12, "Maze");
         Board.Clean();
         Files.ReadBoardFromFile(position);
     }

@@ -68,9 +68,9 @@ public class MenuTests
         SaveLoad.savedUser.CompletedLevel(0, 0, 0, 3);
         SaveLoad.savedUser.worlds[0].packages[0].test = 10;
         Harness.Do("call MenuScript.PlayButton");
-        Assert.Equal("3/282", Stat(0, "numStars"));
+        Assert.Equal("3/279", Stat(0, "numStars"));
         Assert.Equal("1/5", Stat(0, "numCups"));
-        Assert.Equal("0/45", Stat(1, "numStars"));
+        Assert.Equal("0/75", Stat(1, "numStars"));
         Harness.Do("call ChooseMap.ChangeWorld 2");
         Assert.Equal("Water", Theme());
         Harness.Do("key Escape");
@@ -191,8 +191,7 @@ public class MenuTests
     [Fact]
     public void Instructions_ShowTheDemoBeforeTheLevelAndOnHelp()
     {
-        Harness.DemoMap(1);
-        Harness.Do("call Map.LevelClick 0", "call Levels.PanelLevelClick 0");
+        Harness.OpenLevel(1, 1, 0, "Puzzles", keepInstructions: true);
         Assert.True(Harness.Active("InstructionsPanel1"));
         Assert.StartsWith("Special moves: castling", Instructions.instructions.instructionsText.GetComponent<Text>().text);
         Assert.Equal("Bishop", Piece("d1"));

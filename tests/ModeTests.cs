@@ -16,7 +16,7 @@ public class ModeTests
     [Fact]
     public void Puzzles_AWrongMoveCostsAStarThenTheReplyComesAndEnPassantClears()
     {
-        Harness.OpenLevel(1, 0, 2, "Puzzles"); // Qg3+ e5 dxe6+
+        Harness.OpenLevel(1, 1, 2, "Puzzles"); // Qg3+ e5 dxe6+
         Harness.Do("drag d3 d4", "wait 1");
         Assert.Equal("Q.", Harness.At("d3 d4"));
         Assert.Equal(1, Game.numMistakes);
@@ -27,21 +27,23 @@ public class ModeTests
         Assert.Equal("P..", Harness.At("e6 e5 d5"));
         Harness.Do("wait 4");
         Assert.True(Shows("LevelCleared"));
-        Assert.Equal(2, Saved.worlds[1].packages[0].levels[2]);
+        Assert.Equal(2, Saved.worlds[1].packages[1].levels[2]);
         Assert.Empty(Frames.Exceptions);
     }
 
     [Fact]
     public void Puzzles_CastlingMovesTheRookOnBothSidesAlsoAfterAnUnfinishedPromotion()
     {
-        Harness.OpenLevel(1, 0, 0, "Puzzles"); // 0-0
+        Harness.OpenLevel(1, 1, 0, "Puzzles"); // 0-0
         Harness.Do("drag e1 g1", "wait 1");
         Assert.Equal(".RK.", Harness.At("e1 f1 g1 h1"));
         Harness.Do("wait 4", "call GameButtons.CompleteNextButton", "drag e1 c1", "wait 1"); // 0-0-0+
         Assert.Equal(".KR.", Harness.At("a1 c1 d1 e1"));
-        Assert.Equal(new[] { 3, 3 }, Saved.worlds[1].packages[0].levels.Take(2));
-        Harness.OpenLevel(1, 0, 3, "Puzzles"); // left at the promotion choice for the map and 0-0
-        Harness.Do("drag e7 e8", "call GameButtons.ExitButton", "wait 1", "call ChooseMap.ChooseMapButton 1", "call Map.LevelClick 0");
+        Assert.Equal(new[] { 3, 3 }, Saved.worlds[1].packages[1].levels.Take(2));
+        Harness.OpenLevel(1, 1, 3, "Puzzles"); // left at the promotion choice for the map and 0-0
+        SaveLoad.savedUser.fullVersionNew = true;
+        SaveLoad.savedUser.worlds[1].packages[0].test = 10;
+        Harness.Do("drag e7 e8", "call GameButtons.ExitButton", "wait 1", "call ChooseMap.ChooseMapButton 1", "call Map.LevelClick 1");
         Harness.Do("call Levels.PanelLevelClick 0", "call Instructions.PlayButton", "drag e1 g1", "wait 5");
         Assert.Equal(".RK.", Harness.At("e1 f1 g1 h1"));
         Assert.True(Shows("LevelCleared"));
@@ -50,7 +52,7 @@ public class ModeTests
     [Fact]
     public void Puzzles_PromotionToTheWrongPieceIsAMistakeAndMateCagesBlack()
     {
-        Harness.OpenLevel(1, 0, 3, "Puzzles"); // e8=N+ Kg6 Nxc7
+        Harness.OpenLevel(1, 1, 3, "Puzzles"); // e8=N+ Kg6 Nxc7
         Harness.Do("drag e7 e8", "wait 1");
         Assert.True(Shows("PromotionPanel"));
         Harness.Do("call GameButtons.PromotionChoose q", "wait 1");
@@ -62,7 +64,7 @@ public class ModeTests
         Harness.Do("drag e2 e8", "wait 3", "drag e1 e8", "wait 2");
         Assert.True(Game.isMate);
         Assert.Equal(4, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Cage(Clone)"));
-        Assert.Equal(new[] { 2, 3 }, Saved.worlds[1].packages[0].levels.Skip(3).Take(2));
+        Assert.Equal(new[] { 2, 3 }, Saved.worlds[1].packages[1].levels.Skip(3).Take(2));
     }
 
     [Fact]
@@ -87,30 +89,46 @@ public class ModeTests
     public void EatAll_EatingEveryMonsterEarnsAStarAndTheNextBoard()
     {
         Harness.OpenLevel(0, 0, 0, "EatAll");
+        Assert.All(Enumerable.Range(0, Files.GetNumProblems()), i => Assert.Equal("EatAll", Files.GetMode(i))); // a replay keeps the round's mode
         Harness.Do("wait 5");
         Assert.Equal("mmRm", Harness.At("a5 e5 a1 e1"));
         Harness.Do("drag a1 e1", "wait 1", "drag e1 e5", "wait 1");
         Assert.Equal(0, TimeTrialStars.numStars);
         Harness.Do("drag e5 a5", "wait 1");
         Assert.Equal(1, TimeTrialStars.numStars);
-        Assert.Equal("mRm", Harness.At("b8 b1 g1"));
+        Assert.Equal("Bmm", Harness.At("c1 e3 g1"));
     }
 
     [Fact]
-    public void EatAll2_StartsAtOnceWithoutAClock()
+    public void EatAll2_WorldTwosChallengeIsAnUntimedRoundOfItsOwnBoardsThatOpensTheNextPackage()
     {
-        Harness.OpenLevel(0, 0, 10, "EatAll2");
+        Harness.DemoMap(1);
+        Harness.Do("call Map.LevelClick 0", "call Levels.PanelTimeTrialClick", "call Instructions.PlayButton");
+        Assert.Equal("EatAll2", Game.mode);
         Assert.Null(Harness.Shown("Time"));
-        Assert.Equal("mmRm", Harness.At("a5 e5 a1 e1"));
-        Harness.Do("drag a1 e1", "wait 1", "drag e1 e5", "wait 1", "drag e5 a5", "wait 1");
-        Assert.Equal(1, TimeTrialStars.numStars);
-        Assert.Equal("mRm", Harness.At("b8 b1 g1"));
+        Harness.Do("drag d2 e3", "key Escape", "call GameButtons.PauseReplayButton");
+        Assert.Equal("EatAll2", Game.mode);
+        Assert.Equal("Bm", Harness.At("d2 d4"));
+        string[] boards = { "d2 e3 d4", "h1 h6 c6 c2", "b1 c3 e4 f6", "d1 d7 a4 h4", "e1 e2 f3 g3", "c1 f4 h6 f8", "a8 a1 h1 h8", "g1 f3 d4 b5 a7", "a1 h8 h1 d5", "d4 a4 h4 h8 d8 d1" };
+        foreach (string board in boards)
+        {
+            string[] squares = board.Split(' ');
+            for (int i = 1; i < squares.Length; i++)
+                Harness.Do("drag " + squares[i - 1] + " " + squares[i], "wait 1");
+        }
+        Harness.Do("wait 3");
+        Assert.Equal(10, Saved.worlds[1].packages[0].test);
+        Assert.Contains("Text_time trial finished great", Harness.Do("show"));
+
+        SaveLoad.savedUser.fullVersionNew = true;
+        Harness.Do("call GameButtons.TimeTrialFinishedMenuButton", "wait 1", "call ChooseMap.ChooseMapButton 1", "call Map.LevelClick 1");
+        Assert.Equal("Special moves and mini games", Harness.Shown("Text_level1-1"));
     }
 
     [Fact]
     public void HitAllTargets_HittingBothTargetsWithTheLastMoveClearsTheLevel()
     {
-        Harness.OpenLevel(1, 1, 0, "HitAllTargets"); // three moves
+        Harness.OpenLevel(1, 1, 8, "HitAllTargets"); // three moves
         Assert.Equal("tt", Harness.At("g8 c5"));
         Harness.Do("drag a1 b1", "wait 1", "drag b1 b5", "wait 1");
         Assert.Equal(1, HitAllTargets.numTargetsHit);
@@ -118,13 +136,13 @@ public class ModeTests
         Harness.Do("drag b5 b8", "wait 3");
         Assert.Equal(3, Game.numStars);
         Assert.True(Shows("LevelCleared"));
-        Assert.Equal(3, Saved.worlds[1].packages[1].levels[0]);
+        Assert.Equal(3, Saved.worlds[1].packages[1].levels[8]);
     }
 
     [Fact]
     public void CollectPoints_NoPointsFailSomeGiveTheirStarsAndAReplayStartsFromZero()
     {
-        Harness.OpenLevel(1, 1, 2, "CollectPoints"); // pawn 1, knight 3, rook 5 of 9 points, 3 moves
+        Harness.OpenLevel(1, 1, 10, "CollectPoints"); // pawn 1, knight 3, rook 5 of 9 points, 3 moves
         Harness.Do("drag d1 c3", "wait 1", "drag c3 a4", "wait 1", "drag a4 b2", "wait 3");
         Assert.True(Shows("LevelFailed"));
         Harness.Do("call GameButtons.LoseReplayButton", "drag d1 c3", "wait 1", "drag c3 d5", "wait 1", "drag d5 b6", "wait 3");
@@ -136,13 +154,13 @@ public class ModeTests
         Harness.Do("drag d1 e3", "wait 1", "drag e3 d5", "wait 1", "drag d5 b6", "wait 1");
         Assert.Equal(3, Game.numStars);
         Assert.Equal("1", Harness.Shown("Moves"));
-        Assert.Equal(3, Saved.worlds[1].packages[1].levels[2]);
+        Assert.Equal(3, Saved.worlds[1].packages[1].levels[10]);
     }
 
     [Fact]
     public void Maze_HolesBlockAndTakingEveryCupClearsTheLevel()
     {
-        Harness.OpenLevel(1, 1, 4, "Maze");
+        Harness.OpenLevel(1, 1, 12, "Maze");
         Harness.Do("drag a1 h1", "wait 2");
         Assert.Equal("Ro", Harness.At("a1 h1"));
         Harness.Do("drag a1 a8", "wait 1");
@@ -150,7 +168,7 @@ public class ModeTests
         Assert.False(Shows("LevelCleared"));
         Harness.Do("drag a8 h8", "wait 1");
         Assert.True(Shows("LevelCleared"));
-        Assert.Equal(3, Saved.worlds[1].packages[1].levels[4]);
+        Assert.Equal(3, Saved.worlds[1].packages[1].levels[12]);
     }
 
     [Fact]

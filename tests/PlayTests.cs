@@ -122,7 +122,7 @@ public class PlayTests
     [Fact]
     public void Overlays_EscapePausesAndThePauseButtonsContinueReplayAndLeave()
     {
-        Harness.OpenLevel(1, 0, 2, "Puzzles"); // Qg3+ e5 dxe6+
+        Harness.OpenLevel(1, 1, 2, "Puzzles"); // Qg3+ e5 dxe6+
         Harness.Do("key Escape", "drag d3 g3", "wait 1");
         Assert.True(Shows("LevelPaused"));
         Assert.Equal("Q", Harness.At("d3"));
@@ -134,10 +134,10 @@ public class PlayTests
         Assert.False(Game.paused);
         Harness.Do("key Escape", "call GameButtons.PauseLevelsButton", "wait 1");
         Assert.Equal("SpaceMap", Harness.Scene);
-        Harness.OpenLevel(1, 0, 2, "Puzzles");
+        Harness.OpenLevel(1, 1, 2, "Puzzles");
         Harness.Do("key Escape", "call GameButtons.PauseMenuButton", "wait 1");
         Assert.Equal("Menu", Harness.Scene);
-        Harness.OpenLevel(1, 0, 2, "Puzzles");
+        Harness.OpenLevel(1, 1, 2, "Puzzles");
         Harness.Do("key Escape", "call GameButtons.PauseSignOutButton", "wait 1");
         Assert.Equal("Login", Harness.Scene);
     }
@@ -160,7 +160,7 @@ public class PlayTests
         Assert.Equal("Rn", Harness.At("a1 a7"));
         Harness.Do("call GameButtons.ExitButton", "wait 1");
         Assert.Equal("SpaceMap", Harness.Scene);
-        Harness.OpenLevel(1, 1, 4, "Maze");
+        Harness.OpenLevel(1, 1, 12, "Maze");
         Harness.Do("drag a1 a4", "wait 1", "call GameButtons.GameReplayButton");
         Assert.Equal("R.", Harness.At("a1 a4"));
     }
@@ -192,7 +192,7 @@ public class PlayTests
     [Fact]
     public void Timers_MovesRunningOutLoseTheLevel()
     {
-        Harness.OpenLevel(1, 1, 0, "HitAllTargets");
+        Harness.OpenLevel(1, 1, 8, "HitAllTargets");
         Assert.Equal("3", Harness.Shown("Moves"));
         Harness.Do("drag a1 b1", "wait 1", "drag b1 b2", "wait 1");
         Assert.Equal("1", Harness.Shown("Moves"));
@@ -205,16 +205,19 @@ public class PlayTests
     [Fact]
     public void Progress_TheBestStarsOfALevelAreKeptAndItsNumberShown()
     {
-        Harness.DemoMap(1);
-        Harness.Do("call Map.LevelClick 0", "call Levels.PanelLevelClick 0", "call Instructions.PlayButton"); // 0-0
-        Assert.Equal("95", Harness.Shown("NumLevelText"));
+        Harness.Start();
+        Harness.Do("call Login.TryNowFreeButtonClicked");
+        SaveLoad.savedUser.fullVersionNew = true;
+        SaveLoad.savedUser.worlds[1].packages[0].test = 10;
+        Harness.Do("call MenuScript.PlayButton", "call ChooseMap.ChooseMapButton 1", "call Map.LevelClick 1", "call Levels.PanelLevelClick 0", "call Instructions.PlayButton"); // 0-0
+        Assert.Equal("104", Harness.Shown("NumLevelText"));
         Harness.Do("drag e1 f1", "wait 1", "drag e1 g1", "wait 5");
-        Assert.Equal(2, Harness.SavedProfile("demo").worlds[1].packages[0].levels[0]);
+        Assert.Equal(2, Harness.SavedProfile("demo").worlds[1].packages[1].levels[0]);
         Harness.Do("call GameButtons.CompleteReplayButton", "drag e1 g1", "wait 5");
-        Assert.Equal(3, Harness.SavedProfile("demo").worlds[1].packages[0].levels[0]);
+        Assert.Equal(3, Harness.SavedProfile("demo").worlds[1].packages[1].levels[0]);
         Harness.Do("call GameButtons.CompleteReplayButton", "drag e1 f1", "wait 1", "drag e1 g1", "wait 5");
         Assert.Equal(2, Game.numStars);
-        Assert.Equal(3, Harness.SavedProfile("demo").worlds[1].packages[0].levels[0]);
+        Assert.Equal(3, Harness.SavedProfile("demo").worlds[1].packages[1].levels[0]);
     }
 
     [Fact]
