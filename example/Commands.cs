@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -29,6 +28,8 @@ public static class Commands
                 Set(arg);
                 break;
             case "drag":
+                if (arg.Split(' ').Length != 2)
+                    throw new ArgumentException("drag takes two squares, e.g. drag e2 e4");
                 Drag(arg.Split(' ')[0], arg.Split(' ')[1]);
                 break;
             case "tap":
@@ -41,14 +42,16 @@ public static class Commands
                 UnityEngine.Object.FindObjectOfType<InAppBrowserBridge>().onJSCallback.Invoke(arg);
                 break;
             case "scene":
+                // The game's own screens open only through their buttons.
+                if (arg != "Browser")
+                    throw new ArgumentException("only the in-app browser's samples (Browser) open by name; the game's screens open through their buttons");
                 SceneManager.LoadScene(arg);
                 break;
             case "show":
                 Console.Write(Show());
                 return;
             default:
-                Console.WriteLine(Help);
-                return;
+                throw new ArgumentException("no such command; " + Help);
         }
         // One frame for the click, one for a scene it loads to start.
         Frames.Step();
@@ -65,33 +68,26 @@ public static class Commands
         return (Component)(found.FirstOrDefault(c => ((Component)c).gameObject.activeInHierarchy) ?? found.FirstOrDefault());
     }
 
-    /// <summary>A click on the button or toggle wired to Type.Method.</summary>
+    /// <summary>A button or toggle the screen shows: active in the hierarchy, and interactable.</summary>
+    static bool Shown((GameObject button, string handler, string arg) wire)
+    {
+        Selectable selectable = wire.button.GetComponent<Selectable>();
+        return wire.button.activeInHierarchy && (selectable == null || selectable.interactable);
+    }
+
+    /// <summary>A click on the button or toggle that the screen shows wired to Type.Method with that argument.</summary>
     static void Call(string arg)
     {
         string[] words = arg.Split(' ', 2);
-        int dot = words[0].LastIndexOf('.');
-        Component component = Find(words[0].Substring(0, dot));
-        if (component == null)
-        {
-            Console.WriteLine("no " + words[0].Substring(0, dot) + " on this screen");
-            return;
-        }
-        MethodInfo method = component.GetType().GetMethod(words[0].Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
-        try
-        {
-            // A pointer handler gets the event a click gives it; any other parameter, the argument.
-            object[] parameters = method.GetParameters().Select(p => p.ParameterType == typeof(PointerEventData) ? new PointerEventData(EventSystem.current) : Convert.ChangeType(words[1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-            method.Invoke(method.IsStatic ? null : component, parameters);
-        }
-        catch (TargetInvocationException e)
-        {
-            // As in Unity, an exception in a click handler is logged and the game goes on.
-            Debug.LogError(e.InnerException);
-        }
-        catch (Exception e)
-        {
-            Debug.LogError("can't call " + arg + ": " + (method == null ? "no such handler" : e.Message));
-        }
+        string argument = words.Length > 1 ? words[1].Trim() : null;
+        var wire = Scenes.wires.FirstOrDefault(w => w.handler == words[0] && w.arg == argument && Shown(w));
+        if (wire.button == null)
+            throw new ArgumentException("this screen shows no button wired to " + arg);
+        Toggle toggle = wire.button.GetComponent<Toggle>();
+        if (toggle != null)
+            toggle.isOn = !toggle.isOn;
+        else
+            Scenes.Run(wire.handler, wire.arg);
     }
 
     /// <summary>Typing into the InputField, or setting the Toggle, that Type.field (or field[i]) holds.</summary>
@@ -107,8 +103,9 @@ public static class Commands
             index = int.Parse(fieldName.Substring(fieldName.IndexOf('[') + 1).TrimEnd(']'));
             fieldName = fieldName.Substring(0, fieldName.IndexOf('['));
         }
-        Component component = Find(words[0].Substring(0, dot));
-        object target = component.GetType().GetField(fieldName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(component);
+        Component component = Find(words[0].Substring(0, dot)) ?? throw new ArgumentException("no " + words[0].Substring(0, dot) + " on this screen");
+        FieldInfo field = component.GetType().GetField(fieldName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance) ?? throw new ArgumentException(component.GetType().Name + " has no field " + fieldName);
+        object target = field.GetValue(component);
         if (index >= 0)
             target = ((Array)target).GetValue(index);
         GameObject o = target is GameObject ? (GameObject)target : ((Component)target).gameObject;
@@ -124,6 +121,8 @@ public static class Commands
 
     static int[] Square(string square)
     {
+        if (square.Length != 2 || square[0] < 'a' || square[0] > 'h' || square[1] < '1' || square[1] > '8')
+            throw new ArgumentException("no square " + square + " (file a-h, rank 1-8)");
         return new[] { square[0] - 'a', 8 - (square[1] - '0') };
     }
 
@@ -133,10 +132,7 @@ public static class Commands
         int[] a = Square(from), b = Square(to);
         GameObject o = Board.boardArray[a[0], a[1]];
         if (o == null || o.GetComponent<Piece>() == null || o.GetComponent<Piece>().color != "White")
-        {
-            Console.WriteLine("no white piece on " + from);
-            return;
-        }
+            throw new ArgumentException("no white piece on " + from);
         Input.mousePosition = o.transform.position;
         o.SendMessage("OnMouseDown");
         Input.mousePosition = Board.GetCellPosition(b[0], b[1]);
@@ -156,10 +152,7 @@ public static class Commands
         }
         GameObject o = Board.boardArray[a[0], a[1]];
         if (o == null || o.GetComponent<Piece>() == null)
-        {
-            Console.WriteLine("no piece on " + square);
-            return;
-        }
+            throw new ArgumentException("no piece on " + square);
         Input.mousePosition = o.transform.position;
         o.SendMessage("OnMouseDown");
         o.SendMessage("OnMouseUp");
@@ -183,6 +176,7 @@ public static class Commands
             screen.Append("   a b c d e f g h  (PNBRQK white, pnbrqk black, m monster, o hole, t target, c cup, * highlighted)\n");
         }
         screen.Append("panels: " + string.Join(", ", Scenes.panels.Where(p => p != null && p.activeInHierarchy).Select(p => p.name)) + "\n");
+        screen.Append("buttons: " + string.Join(", ", Scenes.wires.Where(Shown).Select(w => w.handler + (w.arg == null ? "" : " " + w.arg))) + "\n");
         foreach (var stars in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.name.ToLower().StartsWith("star")).GroupBy(i => i.transform.parent.name))
             screen.Append("stars " + stars.Key + ": " + stars.Count(i => i.sprite == null || !i.sprite.name.ToLower().Contains("inactive")) + " of " + stars.Count() + " lit\n");
         foreach (InputField field in UnityEngine.Object.FindObjectsOfType<InputField>())

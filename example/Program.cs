@@ -45,7 +45,20 @@ public static class Program
                 continue;
             if (Console.IsInputRedirected)
                 Console.WriteLine("> " + line);
+            Run(line);
+        }
+    }
+
+    /// <summary>The read loop's step: a command that can't be carried out prints an ERROR line, and the run goes on.</summary>
+    public static void Run(string line)
+    {
+        try
+        {
             Commands.Execute(line);
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("ERROR: " + line.Trim() + ": " + e.Message);
         }
     }
 }

@@ -3,8 +3,11 @@
 // bind, with blank placeholder art and sound.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -18,6 +21,12 @@ public static class Scenes
 
     /// <summary>The panels of the loaded scenes, for `show`.</summary>
     public static readonly List<GameObject> panels = new List<GameObject>();
+
+    /// <summary>
+    /// The buttons, toggles and pointer targets of the loaded scenes, each with the handler that the
+    /// inspector wires its click to ("Type.Method") and its argument, for `call` and `show`.
+    /// </summary>
+    public static readonly List<(GameObject button, string handler, string arg)> wires = new List<(GameObject, string, string)>();
 
     public static void Register()
     {
@@ -138,8 +147,56 @@ public static class Scenes
         return component;
     }
 
+    /// <summary>
+    /// Wires the object's click to handler ("Type.Method") with arg, as the inspector wires onClick; a
+    /// toggle runs it when it changes. The object becomes a button unless it is a toggle already.
+    /// </summary>
+    static GameObject Wire(GameObject o, string handler, object arg = null)
+    {
+        string argument = arg == null ? null : arg.ToString();
+        wires.Add((o, handler, argument));
+        if (o.GetComponent<Toggle>() != null)
+            o.GetComponent<Toggle>().onValueChanged.AddListener(on => Run(handler, argument));
+        else if (o.GetComponent<Selectable>() == null)
+            o.AddComponent<Button>();
+        return o;
+    }
+
+    /// <summary>A button on that parent named after its handler and argument.</summary>
+    static GameObject Button(GameObject parent, string handler, object arg = null)
+    {
+        return Wire(Obj(handler + (arg == null ? "" : " " + arg), parent), handler, arg);
+    }
+
+    static void Buttons(GameObject parent, params string[] handlers)
+    {
+        foreach (string handler in handlers)
+            Button(parent, handler);
+    }
+
+    /// <summary>
+    /// Runs a wired handler as Unity runs the inspector's call: the method of the scene's component of
+    /// that type, with the wired argument; a pointer handler gets the click's event.
+    /// </summary>
+    public static void Run(string handler, string arg)
+    {
+        int dot = handler.LastIndexOf('.');
+        Component component = Commands.Find(handler.Substring(0, dot));
+        MethodInfo method = component.GetType().GetMethod(handler.Substring(dot + 1));
+        object[] parameters = Array.ConvertAll(method.GetParameters(), p => p.ParameterType == typeof(PointerEventData) ? new PointerEventData(EventSystem.current) : Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture));
+        try
+        {
+            method.Invoke(component, parameters);
+        }
+        catch (TargetInvocationException e)
+        {
+            // As in Unity, an exception in a click handler is logged and the game goes on.
+            Debug.LogError(e.InnerException);
+        }
+    }
+
     /// <summary>A toggle of a group: turning one on turns the others off, as a ToggleGroup does.</summary>
-    static GameObject[] ToggleGroup(string prefix, int count, GameObject parent, Action<int> changed)
+    static GameObject[] ToggleGroup(string prefix, int count, GameObject parent, string handler)
     {
         Toggle[] toggles = new Toggle[count];
         for (int i = 0; i < count; i++)
@@ -148,28 +205,35 @@ public static class Scenes
             toggles[i] = Add<Toggle>(prefix + i, parent);
             toggles[i].onValueChanged.AddListener(on =>
             {
-                if (!on)
-                    return;
-                foreach (Toggle other in toggles)
-                    if (other != toggles[num])
-                        other.isOn = false;
-                changed(num);
+                if (on)
+                    foreach (Toggle other in toggles)
+                        if (other != toggles[num])
+                            other.isOn = false;
             });
+            Wire(toggles[i].gameObject, handler, num);
         }
         return Objects(toggles);
     }
 
-    static GameObject Toggle(string name, GameObject parent, Action changed)
+    static GameObject Toggle(string name, GameObject parent, string handler)
     {
-        Toggle toggle = Add<Toggle>(name, parent);
-        toggle.onValueChanged.AddListener(on => changed());
-        return toggle.gameObject;
+        return Wire(Add<Toggle>(name, parent).gameObject, handler);
+    }
+
+    /// <summary>The eye beside a password field: pressed, it shows the password, and let go, hides it.</summary>
+    static void Eye(GameObject parent, InputField password)
+    {
+        ViewPassword eye = Add<ViewPassword>("ViewPassword", parent);
+        eye.password = password;
+        Wire(eye.gameObject, "ViewPassword.OnPointerDown");
+        Wire(eye.gameObject, "ViewPassword.OnPointerExit");
     }
 
     /// <summary>Camera and the theme objects that Globals.ChangeWorld shows for the space and water worlds.</summary>
     static void Common()
     {
         panels.RemoveAll(p => p == null);
+        wires.RemoveAll(w => w.button == null);
         GameObject camera = Obj("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
@@ -178,11 +242,12 @@ public static class Scenes
         Obj("EventSystem").AddComponent<EventSystem>();
     }
 
-    static ParentalGate Gate(string name, GameObject parent = null)
+    static ParentalGate Gate(string name, string continueHandler)
     {
-        ParentalGate gate = Panel(name, parent, false, "parental gate", "continue", "close").AddComponent<ParentalGate>();
+        ParentalGate gate = Panel(name, null, false, "parental gate", "continue", "close").AddComponent<ParentalGate>();
         gate.questionText = TextObj("QuestionText", gate.gameObject);
         gate.answerText = Field("AnswerText", gate.gameObject);
+        Buttons(gate.gameObject, continueHandler, "ParentalGate.CloseParentalGate");
         return gate;
     }
 
@@ -190,11 +255,13 @@ public static class Scenes
     {
         GameObject panel = Panel("SettingsPanel", null, false, "settings", "pieces", "language", "sound", "music", "auto next level", "sign out");
         SettingsPanel settings = panel.AddComponent<SettingsPanel>();
-        settings.piecesToggles = ToggleGroup("PiecesToggle", 3, panel, num => settings.PiecesToggle(num));
-        settings.languageToggles = ToggleGroup("LanguageToggle", 10, panel, num => settings.LanguagesToggle(num));
-        settings.soundToggle = Toggle("SoundToggle", panel, () => settings.SoundToggle());
-        settings.musicToggle = Toggle("MusicToggle", panel, () => settings.MusicToggle());
-        settings.autoToggle = Toggle("AutoToggle", panel, () => settings.AutoToggle());
+        settings.piecesToggles = ToggleGroup("PiecesToggle", 3, panel, "SettingsPanel.PiecesToggle");
+        settings.languageToggles = ToggleGroup("LanguageToggle", 10, panel, "SettingsPanel.LanguagesToggle");
+        settings.soundToggle = Toggle("SoundToggle", panel, "SettingsPanel.SoundToggle");
+        settings.musicToggle = Toggle("MusicToggle", panel, "SettingsPanel.MusicToggle");
+        settings.autoToggle = Toggle("AutoToggle", panel, "SettingsPanel.AutoToggle");
+        Buttons(panel, "SettingsPanel.SettingsClose", "SettingsPanel.SignOutButton");
+        Buttons(null, "SettingsPanel.SettingsLoad");
         return settings;
     }
 
@@ -275,8 +342,16 @@ public static class Scenes
         splash.fade = fade;
         if (debugSave != null)
         {
+            // The debug start keeps the purchase lock, as Map.LevelClick does (not the progress lock).
+            string save = File.ReadAllText(debugSave).Trim();
+            User user = (User)new XmlSerializer(typeof(User)).Deserialize(new MemoryStream(Convert.FromBase64String(save)));
+            if (!user.isFullVersion(debugWorld - 1) && !Globals.IsPackageFree(debugWorld - 1, debugPackage - 1))
+            {
+                Console.WriteLine("world " + debugWorld + ", package " + debugPackage + " is not bought in that profile: the debug start opens no game");
+                return;
+            }
             splash.isDebug = true;
-            splash.userSave = new TextAsset(File.ReadAllText(debugSave).Trim());
+            splash.userSave = new TextAsset(save);
             splash.numWorld = debugWorld;
             splash.numPackage = debugPackage;
             splash.numLevel = debugLevel;
@@ -293,12 +368,14 @@ public static class Scenes
         login.usernameField = Field("UsernameField", noSavedUser);
         login.passwordField = Field("PasswordField", noSavedUser);
         login.passwordField.contentType = InputField.ContentType.Password;
-        Add<ViewPassword>("ViewPassword", noSavedUser).password = login.passwordField;
-        login.rememberMeToggle = Add<Toggle>("RememberMeToggle", noSavedUser);
-        login.rememberMeToggle.onValueChanged.AddListener(on => login.RememberMeToggleChanged());
+        Eye(noSavedUser, login.passwordField);
+        login.rememberMeToggle = Toggle("RememberMeToggle", noSavedUser, "Login.RememberMeToggleChanged").GetComponent<Toggle>();
         login.loginButton = Add<Button>("LoginButton", noSavedUser);
+        Wire(login.loginButton.gameObject, "Login.LoginButtonClicked");
+        Buttons(noSavedUser, "Login.TryNowFreeButtonClicked", "Login.LoginEducationButtonClicked", "Login.ForgotPasswordButton");
         login.panelNoSavedUser = noSavedUser;
         login.panelWithSavedUser = Panel("PanelWithSavedUser", null, false, "forget user");
+        Buttons(login.panelWithSavedUser, "Login.LoginAsButton", "Login.ForgetUserButton");
         login.loginAsText = TextObj("LoginAsText", login.panelWithSavedUser);
         login.errorText = TextObj("ErrorText");
         login.loadingPanel = Obj("LoadingPanel", null, false);
@@ -315,7 +392,8 @@ public static class Scenes
         signUp.emailField = Field("EmailField", panel);
         signUp.passwordField = Field("PasswordField", panel);
         signUp.passwordField.contentType = InputField.ContentType.Password;
-        Add<ViewPassword>("ViewPassword", panel).password = signUp.passwordField;
+        Eye(panel, signUp.passwordField);
+        Buttons(panel, "SignUp.SignUpButtonClick", "SignUp.BackButtonClick", "SignUp.ClickToLoginButtonClick");
         signUp.errorText = TextObj("ErrorText");
         signUp.proLoader = Add<bl_Loading>("ProLoader").gameObject;
     }
@@ -335,27 +413,36 @@ public static class Scenes
     static void BuildMenu()
     {
         Common();
-        Panel("MenuPanel", null, true, "play", "sign out", "settings");
+        GameObject menuPanel = Panel("MenuPanel", null, true, "play", "sign out", "settings");
+        Buttons(menuPanel, "MenuScript.PlayButton", "MenuScript.SignOutButton", "MenuScript.FacebookButton");
+        Button(menuPanel, "MenuScript.ChangeWorld", 1);
+        Button(menuPanel, "MenuScript.ChangeWorld", 2);
         Settings();
         MenuScript menu = Obj("MenuScript").AddComponent<MenuScript>();
         menu.currentUserButtonText = TextObj("CurrentUserButtonText").gameObject;
         menu.pieces = Blanks("piece", 6);
-        menu.manageAccountButton = Panel("ManageAccountButton", null, true, "manage account");
-        menu.manageSubscriptionButton = Panel("ManageSubscriptionButton", null, true, "manage subscription");
-        menu.grownUpsPanel = Gate("GrownUpsPanel").gameObject;
+        menu.manageAccountButton = Wire(Panel("ManageAccountButton", null, true, "manage account"), "MenuScript.ManageAccountButton");
+        menu.manageSubscriptionButton = Wire(Panel("ManageSubscriptionButton", null, true, "manage subscription"), "MenuScript.ManageSubscriptionButton");
+        menu.grownUpsPanel = Gate("GrownUpsPanel", "ParentalGate.ContinueButtonManageAccount").gameObject;
     }
 
     static void BuildSpaceMap()
     {
         Common();
-        Panel("SpaceMapPanel", null, true, "choose world", "world0", "world1", "world2", "world3", "world4", "world5", "world6", "world7");
+        GameObject spaceMapPanel = Panel("SpaceMapPanel", null, true, "choose world", "world0", "world1", "world2", "world3", "world4", "world5", "world6", "world7");
+        Buttons(spaceMapPanel, "ChooseMap.BackButton");
+        Button(spaceMapPanel, "ChooseMap.ChangeWorld", 1);
+        Button(spaceMapPanel, "ChooseMap.ChangeWorld", 2);
         for (int i = 0; i < Globals.numWorlds; i++)
         {
+            Button(spaceMapPanel, "ChooseMap.ChooseMapButton", i);
             GameObject stats = Obj("StatsMap" + i);
             TextObj("numStars", stats);
             TextObj("numCups", stats);
         }
-        Panel("InfoPanel", null, true).AddComponent<InfoPanel>();
+        GameObject infoPanel = Panel("InfoPanel", null, true);
+        infoPanel.AddComponent<InfoPanel>();
+        Buttons(infoPanel, "InfoPanel.InfoPanelClose");
         GameObject rocket = Obj("Rocket");
         rocket.AddComponent<AudioSource>();
         rocket.AddComponent<JetSound>();
@@ -370,11 +457,17 @@ public static class Scenes
         Common();
         StarsCounter counter = Obj("StarsCounter").AddComponent<StarsCounter>();
         counter.texts = new[] { TextObj("Rating", counter.gameObject).gameObject };
-        Panel("MapPanel", null, true, "app");
+        GameObject mapPanel = Panel("MapPanel", null, true, "app");
+        Buttons(mapPanel, "Map.ExitButton", "Map.BelteVikApp");
+        // Back and next only where a map lies that way.
+        if (world > 0)
+            Buttons(mapPanel, "Map.BackButton");
+        if (world < Files.files.Length - 1)
+            Buttons(mapPanel, "Map.NextButton");
 
         for (int i = 0; i < Files.files[world].Length; i++)
         {
-            GameObject level = Add<Image>("Level_" + i).gameObject;
+            GameObject level = Wire(Add<Image>("Level_" + i).gameObject, "Map.LevelClick", i);
             Obj("LockNew", level, false);
             for (int j = 1; j <= 3; j++)
                 Add<Image>("Star" + j, level);
@@ -386,26 +479,33 @@ public static class Scenes
         // panels before they close themselves on the same key.
         Map map = Obj("Map").AddComponent<Map>();
         map.fullVersionPanel = Panel("FullVersionPanel", null, false, "full version", "sign up", "close");
-        map.parentalGatePanel = Gate("ParentalGatePanel").gameObject;
+        Buttons(map.fullVersionPanel, "Map.SignUpButton", "Map.CloseFullVersionPanel");
+        map.parentalGatePanel = Gate("ParentalGatePanel", "ParentalGate.ContinueButtonAppstore").gameObject;
 
         Levels levels = Add<Levels>("Levels");
         levels.Panel = Panel("LevelsPanel", null, false, "time trial", "bonus");
+        Buttons(levels.Panel, "Levels.PanelExit");
+        // A level button for each level of the world's longest package.
+        for (int i = 0; i < Enumerable.Range(0, Files.files[world].Length).Max(p => Files.GetNumProblemsInPackage(world, p)); i++)
+            Button(levels.Panel, "Levels.PanelLevelClick", i);
         levels.levelNameObject = Label("level" + world + "-0", levels.Panel);
         levels.placeImage = Add<Image>("PlaceImage", levels.Panel).gameObject;
         levels.bonusPanel = Obj("BonusPanel", levels.Panel);
         levels.bonusText = TextObj("BonusText", levels.bonusPanel);
-        levels.timeTrialButton = Obj("TimeTrialButton", levels.Panel);
+        levels.timeTrialButton = Wire(Obj("TimeTrialButton", levels.Panel), "Levels.PanelTimeTrialClick");
         Images("star", Globals.TimeTrialNumProblems, levels.timeTrialButton);
         // As Unity's maps: play chess only in the worlds that have it.
         if (Files.IsPlayChessPackage(world, 0))
         {
-            levels.playChessButton = Obj("PlayChessButton", levels.Panel);
+            levels.playChessButton = Wire(Obj("PlayChessButton", levels.Panel), "Levels.PanelPlayChessClick");
             Label("play chess", levels.playChessButton);
         }
         levels.panelNextButton = Add<Button>("PanelNextButton", levels.Panel);
         levels.panelNextButton.gameObject.AddComponent<Image>();
+        Wire(levels.panelNextButton.gameObject, "Levels.PanelNextButton");
         levels.panelPrevButton = Add<Button>("PanelPrevButton", levels.Panel);
         levels.panelPrevButton.gameObject.AddComponent<Image>();
+        Wire(levels.panelPrevButton.gameObject, "Levels.PanelPrevButton");
 
         Settings();
     }
@@ -515,20 +615,24 @@ public static class Scenes
 
         GameButtons buttons = Obj("GameButtons").AddComponent<GameButtons>();
         buttons.levelCleared = Panel("LevelCleared", null, false, "next", "replay", "menu");
+        Buttons(buttons.levelCleared, "GameButtons.CompleteNextButton", "GameButtons.CompleteReplayButton", "GameButtons.CompleteMenuButton");
         Images("Star", 3, Obj("Container", buttons.levelCleared));
         buttons.levelClearedText = Label("level cleared", buttons.levelCleared).GetComponent<Text>();
         buttons.levelFailed = Panel("LevelFailed", null, false, "level failed", "replay", "menu");
+        Buttons(buttons.levelFailed, "GameButtons.LoseReplayButton", "GameButtons.LoseMenuButton");
         buttons.FailedMonster = Add<Image>("FailedMonster", buttons.levelFailed).gameObject;
         buttons.levelPaused = Panel("LevelPaused", null, false, "pause", "continue", "replay", "levels", "menu", "sign out");
+        Buttons(buttons.levelPaused, "GameButtons.PauseContinueButton", "GameButtons.PauseReplayButton", "GameButtons.PauseLevelsButton", "GameButtons.PauseMenuButton", "GameButtons.PauseSignOutButton");
         buttons.timeTrialFinished = Panel("TimeTrialFinished", null, false, "menu");
+        Buttons(buttons.timeTrialFinished, "GameButtons.TimeTrialFinishedMenuButton");
         Images("star", 10, Obj("TimeTrialStars", Obj("Container", buttons.timeTrialFinished)));
         buttons.timeTrialFinishedText = Label("time trial finished try again", buttons.timeTrialFinished);
-        buttons.timeTrialFinishedReplayButton = Panel("TimeTrialFinishedReplayButton", buttons.timeTrialFinished, true, "replay");
+        buttons.timeTrialFinishedReplayButton = Wire(Panel("TimeTrialFinishedReplayButton", buttons.timeTrialFinished, true, "replay"), "GameButtons.TimeTrialFinishedReplayButton");
         buttons.promotionPanel = Panel("PromotionPanel", null, false, "promotion");
         GameObject container = Obj("Container", buttons.promotionPanel);
         foreach (string name in new[] { "Knight", "Bishop", "Queen", "Rook" })
-            Add<Image>(name, container);
-        Panel("ExitButton", null, true, "exit");
+            Wire(Add<Image>(name, container).gameObject, "GameButtons.PromotionChoose", name == "Knight" ? "n" : name.Substring(0, 1).ToLower());
+        Wire(Panel("ExitButton", null, true, "exit"), "GameButtons.ExitButton");
 
         Settings();
 
@@ -538,13 +642,14 @@ public static class Scenes
         game.countdown = getReady.countdown;
         game.monstersSprites = Blanks("monster", Globals.numPackagesInWorld);
         game.piecesSprites = Blanks("piece", 6);
-        game.helpButton = Panel("HelpButton", null, true, "help");
-        game.retryButton = Panel("RetryButton", null, true, "retry");
-        game.backButton = Panel("BackButton", null, false, "back");
+        game.helpButton = Wire(Panel("HelpButton", null, true, "help"), "GameButtons.HelpButton");
+        game.retryButton = Wire(Panel("RetryButton", null, true, "retry"), "GameButtons.GameReplayButton");
+        game.backButton = Wire(Panel("BackButton", null, false, "back"), "GameButtons.BackButton");
         game.instructionsPanel2 = Panel("InstructionsPanel2", null, false);
         GameObject instructionsBoard = Obj("InstructionsBoard", game.instructionsPanel2, false);
         instructionsBoard.transform.position = new Vector3(Globals.guideX + 20, Globals.guideY, 0);
         game.instructionsPanel1 = Panel("InstructionsPanel1", null, false, "instructions play");
+        Buttons(game.instructionsPanel1, "Instructions.PlayButton");
         Instructions instructions = game.instructionsPanel1.AddComponent<Instructions>();
         instructions.instructionsBoard = instructionsBoard;
         instructions.instructionsText = Label("instructions", game.instructionsPanel1);
@@ -554,7 +659,9 @@ public static class Scenes
     {
         Common();
         Obj("InAppBrowserBridge").AddComponent<InAppBrowserBridge>();
-        Obj("BrowserOpener").AddComponent<BrowserOpener>();
+        GameObject opener = Obj("BrowserOpener");
+        opener.AddComponent<BrowserOpener>();
+        Buttons(opener, "BrowserOpener.OnButtonClicked", "BrowserOpener.OnClearCacheClicked");
         Obj("JSExecute").AddComponent<JSExecute>();
     }
 }

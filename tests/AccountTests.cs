@@ -27,7 +27,8 @@ public class AccountTests
         Scenes.debugWorld = 1;
         Scenes.debugPackage = 1;
         Scenes.debugLevel = 7;
-        Harness.Do("scene SplashScreen", "wait 1");
+        Harness.Open("SplashScreen");
+        Harness.Do("wait 1");
         Assert.Equal("Game", Harness.Scene);
         Assert.Equal(0, Levels.numWorld);
         Assert.Equal(0, Game.numLevelPackage);
@@ -142,7 +143,8 @@ public class AccountTests
         Assert.Equal(3, Harness.SavedProfile(id).worlds[0].packages[0].levels[0]);
         Assert.False(PlayerPrefs.HasKey("Userdemo"));
 
-        Harness.Do("scene SignUp", "call SignUp.ClickToLoginButtonClick");
+        Harness.Open("SignUp");
+        Harness.Do("call SignUp.ClickToLoginButtonClick");
         Assert.Equal("Login", Harness.Scene);
         Assert.Empty(Frames.Exceptions);
     }
@@ -155,8 +157,9 @@ public class AccountTests
         Assert.Equal("secret  (focused)", Harness.Shown("field PasswordField"));
         Harness.Do("call ViewPassword.OnPointerExit");
         Assert.Equal("******  (focused)", Harness.Shown("field PasswordField"));
-        Assert.Contains("can't call ViewPassword.OnPointerUp", Harness.Do("call ViewPassword.OnPointerUp"));
-        Harness.Do("scene SignUp", "set SignUp.passwordField pw", "call ViewPassword.OnPointerDown");
+        Assert.Contains("ERROR: call ViewPassword.OnPointerUp: this screen shows no button wired to ViewPassword.OnPointerUp", Harness.Do("call ViewPassword.OnPointerUp"));
+        Harness.Open("SignUp");
+        Harness.Do("set SignUp.passwordField pw", "call ViewPassword.OnPointerDown");
         Assert.Equal("pw  (focused)", Harness.Shown("field PasswordField"));
     }
 
@@ -164,14 +167,42 @@ public class AccountTests
     public void BuyFullVersion_OpensAndPaidPackagesStayLocked()
     {
         Harness.Start(RuntimePlatform.Android);
-        Harness.Do("call Login.TryNowFreeButtonClicked", "scene BuyFullVersion");
+        Harness.Do("call Login.TryNowFreeButtonClicked");
+        Harness.Open("BuyFullVersion");
         Assert.True(Harness.Active("AndroidPanel"));
         Assert.False(Harness.Active("WebglPanel"));
         Assert.False(SaveLoad.savedUser.isFullVersion(0));
 
-        Harness.Do("scene SpaceMap", "call ChooseMap.ChooseMapButton 0", "call Map.LevelClick 2");
+        Harness.Open("SpaceMap");
+        Harness.Do("call ChooseMap.ChooseMapButton 0", "call Map.LevelClick 2");
         Assert.True(GameObject.Find("Level_2").transform.Find("LockNew").gameObject.activeSelf);
         Assert.True(Harness.Active("FullVersionPanel"));
         Assert.False(Harness.Active("LevelsPanel"));
+
+        // The start's commands reach only the buttons shown: no PanelStart, no arrow that isn't
+        // interactable, no scene by name.
+        Assert.Contains("ERROR: call Levels.PanelStart 2: this screen shows no button", Harness.Do("call Levels.PanelStart 2"));
+        SaveLoad.savedUser.worlds[0].packages[0].test = 10;
+        SaveLoad.savedUser.worlds[0].packages[1].test = 10;
+        Assert.Contains("no button wired to Levels.PanelNextButton", Harness.Do("call Map.CloseFullVersionPanel", "call Map.LevelClick 1", "call Levels.PanelNextButton"));
+        Assert.Equal(1, Levels.numPackage);
+        Assert.Contains("ERROR: scene Game", Harness.Do("scene Game"));
+        Assert.Equal("Map1", Harness.Scene);
+
+        // The debug start opens a paid package only for a profile that was bought.
+        User user = new User("Anna");
+        Scenes.debugSave = Path.GetTempFileName();
+        File.WriteAllText(Scenes.debugSave, Harness.StoreProfile("anna", user));
+        Scenes.debugWorld = 2;
+        Scenes.debugPackage = 2;
+        Scenes.debugLevel = 1;
+        Assert.Contains("world 2, package 2 is not bought in that profile", Harness.Open("SplashScreen"));
+        Harness.Do("wait 5");
+        Assert.Equal("Login", Harness.Scene);
+        user.fullVersionNew = true;
+        File.WriteAllText(Scenes.debugSave, Harness.StoreProfile("anna", user));
+        Harness.Open("SplashScreen");
+        Assert.Equal("Game", Harness.Scene);
+        Assert.Equal(1, Game.numLevelPackage);
     }
 }

@@ -78,13 +78,17 @@ public static class Harness
     /// <summary>Runs the start's commands and returns what they printed (Debug.Log lines too).</summary>
     public static string Do(params string[] commands)
     {
+        return Output(() => Array.ForEach(commands, Program.Run));
+    }
+
+    static string Output(Action run)
+    {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
         try
         {
-            foreach (string command in commands)
-                Commands.Execute(command);
+            run();
         }
         finally
         {
@@ -118,9 +122,20 @@ public static class Harness
         Game.numLevelPackage = package;
         Game.numLevel = level;
         Game.mode = mode;
-        Do("scene Game");
+        Open("Game");
         if (!keepInstructions)
             Do("call Instructions.PlayButton");
+    }
+
+    /// <summary>Opens a scene directly, as the editor would, where no button of the start leads; returns what it printed.</summary>
+    public static string Open(string scene)
+    {
+        return Output(() =>
+        {
+            SceneManager.LoadScene(scene);
+            Frames.Step();
+            Frames.Step();
+        });
     }
 
     /// <summary>What `show` draws on those squares, e.g. At("e1 f1 g1") == ".RK".</summary>

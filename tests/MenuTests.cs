@@ -232,7 +232,7 @@ public class MenuTests
         Assert.True(saved.autoNextLevelOn);
         Harness.Do("key Escape");
         Assert.False(Harness.Active("SettingsPanel"));
-        Harness.Do("call SettingsPanel.SignOutButton");
+        Harness.Do("call SettingsPanel.SettingsLoad", "call SettingsPanel.SignOutButton");
         Assert.Equal("Login", Harness.Scene);
     }
 
@@ -285,6 +285,15 @@ public class MenuTests
         GameObject.Find("Rocket").transform.position += new Vector3(5, 0, 0);
         Harness.Do("wait 0.1");
         Assert.Equal(0f, jet.volume);
+    }
+
+    [Fact]
+    public void TheStart_EachMistypedCommandPrintsAnErrorAndTheRunGoesOn()
+    {
+        Harness.Start();
+        string log = Harness.Do("set Login.nothing x", "set Menu.x y", "drag e2", "wait abc", "tap z9", "key Spacebar", "call Login", "show");
+        Assert.Equal(7, Regex.Matches(log, "^ERROR: ", RegexOptions.Multiline).Count);
+        Assert.Contains("scene Login", log);
     }
 
     [Fact]

@@ -226,7 +226,8 @@ public class PlayTests
         Harness.OpenLevel(3, 0, -1, "PlayChess");
         SaveLoad.savedUser.worlds[0].packages[3].test = 10; // rating 100 + 99 = 199, one short of 200
         SaveLoad.savedUser.worlds[0].packages[3].playChess = 99;
-        Harness.Do("scene Game", "call Instructions.PlayButton");
+        Harness.Open("Game");
+        Harness.Do("call Instructions.PlayButton");
         Assert.Equal("199", Harness.Shown("Rating"));
         Assert.Equal("piece0", PieceAndMonster.instance.piece.GetComponent<SpriteRenderer>().sprite.name);
         foreach (string move in new[] { "h1 h7", "e1 e2", "e2 e3", "e3 e4", "e4 e5", "e5 e6", "h7 e7" })
