@@ -110,7 +110,7 @@ public static class Harness
     }
 
     /// <summary>
-    /// Opens the Game scene on a level directly, as the debug start does (also behind a lock), as
+    /// Opens the Game scene on a level directly, as the editor would (also behind a lock), as
     /// the demo user; instructions are skipped with their play button unless kept.
     /// </summary>
     public static void OpenLevel(int world, int package, int level, string mode, bool keepInstructions = false)
@@ -127,7 +127,7 @@ public static class Harness
             Do("call Instructions.PlayButton");
     }
 
-    /// <summary>Opens a scene directly, as the editor would, where no button of the start leads; returns what it printed.</summary>
+    /// <summary>Opens a scene directly, as the editor would (also where the start's buttons don't lead); returns what it printed.</summary>
     public static string Open(string scene)
     {
         return Output(() =>
