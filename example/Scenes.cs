@@ -485,9 +485,9 @@ public static class Scenes
         Levels levels = Add<Levels>("Levels");
         levels.Panel = Panel("LevelsPanel", null, false, "time trial", "bonus");
         Buttons(levels.Panel, "Levels.PanelExit");
-        // A level button for each level of the world's longest package.
+        // A level button for each level of the world's longest package; Levels shows a package's own.
         for (int i = 0; i < Enumerable.Range(0, Files.files[world].Length).Max(p => Files.GetNumProblemsInPackage(world, p)); i++)
-            Button(levels.Panel, "Levels.PanelLevelClick", i);
+            Wire(Obj("PanelLevel_" + i, levels.Panel), "Levels.PanelLevelClick", i);
         levels.levelNameObject = Label("level" + world + "-0", levels.Panel);
         levels.placeImage = Add<Image>("PlaceImage", levels.Panel).gameObject;
         levels.bonusPanel = Obj("BonusPanel", levels.Panel);

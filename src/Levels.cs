@@ -48,10 +48,14 @@ public class Levels : MonoBehaviour {
 
 	/// <summary>
 	/// Activating the panel once runs Awake on its components before it is hidden, so they are
-	/// ready when PanelStart first shows it.
+	/// ready when PanelStart first shows it. While it is active, its level buttons are found by name.
 	/// </summary>
 	public void PanelInit(){
 		Panel.SetActive (true);
+		panelLevels = new List<GameObject> ();
+		for (int i = 0; GameObject.Find ("PanelLevel_" + i) != null; i++) {
+			panelLevels.Add (GameObject.Find ("PanelLevel_" + i));
+		}
 		Panel.SetActive (false);
 	}
 
@@ -92,6 +96,9 @@ public class Levels : MonoBehaviour {
 		panelPrevButton.gameObject.GetComponent<Image> ().enabled = panelPrevButton.interactable;
 
 		int numLevels = Files.GetNumProblems ();
+		for (int i = 0; i < panelLevels.Count; i++) {
+			panelLevels [i].SetActive (i < numLevels);
+		}
 		Dictionary<string, Color> colorPuzzle = new Dictionary<string, Color> ();
 		colorPuzzle ["Puzzles"] = new Color (1f, 1f, 1f, 1f);
 		colorPuzzle ["EatAll"] = new Color (1f, 0.2f, 0f, 1f);

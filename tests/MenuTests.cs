@@ -155,8 +155,12 @@ public class MenuTests
         Assert.Equal("2", Harness.TextOf("BonusText"));
         Assert.False(levels.panelPrevButton.interactable);
         Assert.True(levels.panelNextButton.interactable);
+        // The panel offers only the package's own levels: 10 here, 12 in the next.
+        Assert.Contains("PanelLevelClick 9, Levels.PanelTimeTrialClick", Harness.Do("show"));
+        Assert.Contains("no button wired to Levels.PanelLevelClick 10", Harness.Do("call Levels.PanelLevelClick 10"));
+        Assert.Equal("Map1", Harness.Scene);
 
-        Harness.Do("call Levels.PanelNextButton");
+        Assert.Contains("PanelLevelClick 11, Levels.PanelTimeTrialClick", Harness.Do("call Levels.PanelNextButton", "show"));
         Assert.Equal("Set up the board", levels.levelNameObject.GetComponent<Text>().text);
         Assert.False(Harness.Active("BonusPanel"));
         Assert.Equal("spriteLargeStarActive", levels.timeTrialButton.transform.Find("star2").GetComponent<Image>().sprite.name);
@@ -164,7 +168,8 @@ public class MenuTests
         Assert.True(levels.panelPrevButton.interactable);
         Assert.False(levels.panelNextButton.interactable);
         user.worlds[0].packages[1].test = 10;
-        Harness.Do("call Levels.PanelPrevButton", "call Levels.PanelNextButton");
+        Assert.Contains("PanelLevelClick 9, Levels.PanelTimeTrialClick", Harness.Do("call Levels.PanelPrevButton", "show"));
+        Harness.Do("call Levels.PanelNextButton");
         Assert.False(levels.panelNextButton.interactable); // package 2 is paid
         Harness.Do("call Levels.PanelExit");
         Assert.False(Harness.Active("LevelsPanel"));
