@@ -82,8 +82,8 @@ public class BackgroundMusic : MonoBehaviour
     {
         if (!instance.isLobbyPlaying)
         {
-            instance.StartCoroutine(instance.PlayAnimation(instance.sourceLobby));
             instance.isLobbyPlaying = true;
+            instance.StartCoroutine(instance.PlayAnimation(instance.sourceLobby));
         }
     }
 
@@ -91,16 +91,16 @@ public class BackgroundMusic : MonoBehaviour
     {
         if (instance.isLobbyPlaying)
         {
-            instance.StartCoroutine(instance.PauseAnimation(instance.sourceLobby));
             instance.isLobbyPlaying = false;
+            instance.StartCoroutine(instance.PauseAnimation(instance.sourceLobby));
         }
     }
     public static void PlayGame()
     {
         if (!instance.isGamePlaying)
         {
-            instance.StartCoroutine(instance.PlayAnimation(instance.sourceGame));
             instance.isGamePlaying = true;
+            instance.StartCoroutine(instance.PlayAnimation(instance.sourceGame));
         }
     }
 
@@ -108,14 +108,14 @@ public class BackgroundMusic : MonoBehaviour
     {
         if (instance.isGamePlaying)
         {
-            instance.StartCoroutine(instance.PauseAnimation(instance.sourceGame));
             instance.isGamePlaying = false;
+            instance.StartCoroutine(instance.PauseAnimation(instance.sourceGame));
         }
     }
 
     /// <summary>
-    /// Fades in only when the source was stopped. If a pause fade is still running, the two
-    /// coroutines pull the volume against each other.
+    /// Starts the source when it was stopped and fades in. A fade ends as soon as its source's flag
+    /// changes, so a pause fade still running gives way and the music fades back in.
     /// </summary>
     private IEnumerator PlayAnimation(AudioSource source)
     {
@@ -123,28 +123,36 @@ public class BackgroundMusic : MonoBehaviour
         if (!source.isPlaying)
         {
             source.Play();
-            // MoveTowards lands exactly on the target, so the float inequality does end the loop.
-            // A fadeSpeed of 0 never reaches it.
-            while (source.volume != volume)
-            {
-                var step = fadeSpeed * Time.deltaTime;
-                source.volume = Mathf.MoveTowards(source.volume, volume, step);
-                yield return null;
-            }
+        }
+        // MoveTowards lands exactly on the target, so the float inequality does end the loop.
+        // A fadeSpeed of 0 never reaches it.
+        while (source.volume != volume && IsOn(source))
+        {
+            var step = fadeSpeed * Time.deltaTime;
+            source.volume = Mathf.MoveTowards(source.volume, volume, step);
+            yield return null;
         }
     }
 
     private IEnumerator PauseAnimation(AudioSource source)
     {
         Debug.Log("pause");
-        while (source.volume != 0)
+        while (source.volume != 0 && !IsOn(source))
         {
             var step = fadeSpeed * Time.deltaTime;
             source.volume = Mathf.MoveTowards(source.volume, 0, step);
             yield return null;
         }
         // Stopping after the fade means the next PlayAnimation sees isPlaying false and restarts
-        // the clip.
-        source.Stop();
+        // the clip; music played again during the fade keeps playing.
+        if (!IsOn(source))
+        {
+            source.Stop();
+        }
+    }
+
+    private bool IsOn(AudioSource source)
+    {
+        return source == sourceLobby ? isLobbyPlaying : isGamePlaying;
     }
 }

@@ -70,7 +70,7 @@ public class HitAllTargets : GameMode
     {
         // Guards against a Lose that fires after the targets were all hit, which would otherwise
         // overwrite the win.
-        if (numTargets!=numTargetsHit)
+        if (numTargetsHit < numTargets)
         {
             Game.piecesActive = false;
             Game.paused = true;
@@ -116,9 +116,8 @@ public class HitAllTargets : GameMode
             numTargetsHit = numTargetsHit+posChecks.Count;
            PointsSlider.slider.UpdateSlider(numTargetsHit);
         }
-         // Uses an exact match, so extra checks on the final move that push the count past the
-         // target do not end the level.
-         if (numTargets == numTargetsHit)
+         // Extra checks on the final move may push the count past the target; they still end the level.
+         if (numTargetsHit >= numTargets)
         {
             Success();
         }

@@ -48,7 +48,7 @@ public class Login : MonoBehaviour
         }
 
         if (passwordField.text != string.Empty && usernameField.text != string.Empty)
-            if (Input.GetKey(KeyCode.Return))
+            if (Input.GetKeyDown(KeyCode.Return))
             {
                 LoginButtonClicked();
             }

@@ -64,7 +64,6 @@ public class MenuScript : MonoBehaviour
 
     public static void SignOut()
     {
-        Sounds.UIClick();
         SaveLoad.ClearUserId();
 
         if (SplashScreen.loginType == "saml")

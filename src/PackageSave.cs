@@ -8,4 +8,8 @@ public class PackageSave {
     public int[] levels = new int[Globals.numLevelsInPackage];
     public int test;
     public int playChess;
+    /// <summary>
+    /// Seconds left on the best full time trial.
+    /// </summary>
+    public int testTime;
 }

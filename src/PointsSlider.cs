@@ -118,7 +118,8 @@ public class PointsSlider : MonoBehaviour
         // Stored before the slider's maximum is updated.
         this.maxValue = maxValue;
 
-        sliderObject.GetComponent<Slider>().value = value;
+        // The maximum goes first, or the slider clamps the value to the old one.
         sliderObject.GetComponent<Slider>().maxValue = maxValue;
+        sliderObject.GetComponent<Slider>().value = value;
     }
 }

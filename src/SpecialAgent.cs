@@ -82,28 +82,15 @@ public class SpecialAgent : GameMode {
 
     public override void PieceMoved(Piece piece, int newX, int newY) {
     
-        // Holds a non-cup object the piece lands on so it can be put back if the move is undone.
+        // Holds the object the piece lands on so it can be put back if the move is undone.
         GameObject cell = null;
 
+        // The square the piece came from, where a move into check sends it back.
+        originalX = piece.x;
+        originalY = piece.y;
+
         if (!Board.CellIsFree (newX, newY)) {
-            
-
-            if (Board.boardArray [newX, newY].GetComponent<Item> () != null) {
-
-                Board.RemoveCellObject (newX, newY);
-                ParticleManager.particleManager.CreateTakePieceParticle (newX, newY, true);
-
-                numCups--;
-
-                // Success returns early so no check test runs on the final capture.
-                if (numCups == 0) {
-                    Success ();
-                    return;
-                }
-
-            } else {
-                cell = Board.boardArray [newX, newY];
-            }
+            cell = Board.boardArray [newX, newY];
         }
 
         Board.MoveCellObject (piece, newX, newY);
@@ -113,8 +100,6 @@ public class SpecialAgent : GameMode {
             List<int[]> checks = GetCheck ();
             ParticleManager.particleManager.CreateChecks (checks, false);
 
-            // Sends the piece back to the king's starting square; this assumes the moving piece is
-            // the white king.
             Board.boardArray[newX, newY].GetComponent<Piece>().MoveToCellComputer(originalX, originalY, 5f);            
 
             if (cell != null) {
@@ -122,6 +107,16 @@ public class SpecialAgent : GameMode {
             }
 
             Game.instance.Mistake ();
+        } else if (cell != null && cell.GetComponent<Item> () != null) {
+            // A cup counts only once the move stands.
+            cell.GetComponent<CellObject> ().RemoveThis ();
+            ParticleManager.particleManager.CreateTakePieceParticle (newX, newY, true);
+
+            numCups--;
+
+            if (numCups == 0) {
+                Success ();
+            }
         } else if (cell != null) {
             // A taken piece that stays taken leaves the board.
             cell.GetComponent<CellObject> ().RemoveThis ();
@@ -301,7 +296,7 @@ public class SpecialAgent : GameMode {
                     Piece piece = cell.GetComponent<Piece> ();
 
                     if (piece.piece == "King" && piece.color == "White") {
-                        // Stored so that a move leaving the king in check can send it back here.
+                        // The king's start; PieceMoved stores each moving piece's own square before its move.
                         originalX = (int)piece.x;
                         originalY = (int)piece.y;
                     }

@@ -97,7 +97,7 @@ public class User
 
     /// <summary>
     /// Records the best time-trial score in test. When the score is exactly 10, the rounded
-    /// CountDownTime.timer in whole seconds is written into playChess if it is larger. For example,
+    /// CountDownTime.timer in whole seconds is written into testTime if it is larger. For example,
     /// a timer of 12.6 rounds to 13, which replaces a stored 9. A single save covers both updates.
     /// </summary>
     public void CompletedTimeTrial(int numWorld, int numLevelPackage, int numStars)
@@ -108,14 +108,13 @@ public class User
             worlds[numWorld].packages[numLevelPackage].test = numStars;
             save = true;
         }
-        // Only a score of 10 records the remaining seconds. Because playChess is also written by
-        // CompletedPlayChess, both kinds of result share one field.
+        // Only a score of 10 records the remaining seconds, apart from the play-chess result.
         if (numStars == 10)
         {
             int seconds = (int)System.Math.Round(CountDownTime.timer);
-            if (seconds > worlds[numWorld].packages[numLevelPackage].playChess)
+            if (seconds > worlds[numWorld].packages[numLevelPackage].testTime)
             {
-                worlds[numWorld].packages[numLevelPackage].playChess = seconds;
+                worlds[numWorld].packages[numLevelPackage].testTime = seconds;
                 save = true;
             }
         }

@@ -281,7 +281,10 @@ public class MenuTests
         Assert.True(music[1].isPlaying);
         Assert.Equal(1f, music[1].volume);
 
-        Harness.Do("call SettingsPanel.SettingsLoad", "set SettingsPanel.soundToggle off", "set SettingsPanel.musicToggle off", "wait 2");
+        Harness.Do("call SettingsPanel.SettingsLoad", "set SettingsPanel.musicToggle off", "wait 0.5", "set SettingsPanel.musicToggle on", "wait 2");
+        Assert.True(music[1].isPlaying);
+        Assert.Equal(1f, music[1].volume);
+        Harness.Do("set SettingsPanel.soundToggle off", "set SettingsPanel.musicToggle off", "wait 2");
         Assert.False(music[1].isPlaying);
         AudioSource.played.Clear();
         Harness.Do("call SettingsPanel.SettingsClose", "call GameButtons.ExitButton");

@@ -80,7 +80,7 @@ public class ModeTests
         Assert.Contains("Text_time trial finished great", screen);
         Assert.DoesNotContain("TimeTrialFinishedReplayButton", screen);
         Assert.Equal(10, Saved.worlds[0].packages[2].test);
-        Assert.Equal((int)System.Math.Round(CountDownTime.timer), Saved.worlds[0].packages[2].playChess);
+        Assert.Equal((int)System.Math.Round(CountDownTime.timer), Saved.worlds[0].packages[2].testTime);
         Harness.Do("call GameButtons.TimeTrialFinishedMenuButton", "wait 1");
         Assert.Equal("SpaceMap", Harness.Scene);
     }
@@ -240,11 +240,17 @@ public class ModeTests
         Harness.Do("wait 5", "drag e1 f1", "wait 1", "drag f1 g1", "wait 1");
         Assert.Equal(1, TimeTrialStars.numStars);
         Assert.Equal("Knc", Harness.At("d1 d4 e3"));
-        Harness.Do("drag d1 e2", "wait 2"); // the knight on d4 guards e2
-        Assert.Equal("K.", Harness.At("d1 e2"));
+        Harness.Do("drag d1 d2", "wait 1", "drag d2 e2", "wait 2"); // the knight on d4 guards e2
+        Assert.Equal(".K.", Harness.At("d1 d2 e2"));
         Assert.Equal(1, Game.numMistakes);
-        Harness.Do("drag d1 d2", "wait 1", "drag d2 d3", "wait 1", "drag d3 d4", "wait 2");
+        Harness.Do("drag d2 d3", "wait 1", "drag d3 d4", "wait 2");
         Assert.Equal("K", Harness.At("d4"));
         Assert.DoesNotContain(Object.FindObjectsOfType<Piece>(), piece => piece.color == "Black"); // the taken knight is gone
+
+        TimeTrialStars.numStars = 5;
+        SpecialAgent.CreateRandomProblem(); // the bishop on e4 guards the cup on c6
+        Harness.Do("drag e1 d2", "wait 1", "drag d2 c3", "wait 1", "drag c3 c4", "wait 1", "drag c4 c5", "wait 1", "drag c5 c6", "wait 2");
+        Assert.Equal("Kc", Harness.At("c5 c6"));
+        Assert.Equal(5, TimeTrialStars.numStars);
     }
 }

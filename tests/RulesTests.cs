@@ -64,6 +64,7 @@ public class RulesTests
         Assert.Equal(2, Harness.SavedProfile("best").worlds[0].packages[0].levels[0]);
         user.CompletedLevel(0, 0, 0, 3);
 
+        user.CompletedPlayChess(0, 1, 3);
         CountDownTime.timer = 12.6f;
         user.CompletedTimeTrial(0, 1, 10);
         user.CompletedTimeTrial(0, 1, 7);
@@ -73,7 +74,8 @@ public class RulesTests
         PackageSave[] saved = Harness.SavedProfile("best").worlds[0].packages;
         Assert.Equal(3, saved[0].levels[0]);
         Assert.Equal(10, saved[1].test);
-        Assert.Equal(13, saved[1].playChess);
+        Assert.Equal(13, saved[1].testTime);
+        Assert.Equal(3, saved[1].playChess);
         Assert.Equal(2, saved[2].playChess);
         Assert.Equal(Xml(user), Xml(Harness.SavedProfile("best")));
     }
