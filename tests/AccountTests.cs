@@ -1,4 +1,4 @@
-// Jobs 1-5, 33, 35: start-up, log in, school login, try free, sign up, show the password, the
+// Start-up, log in, school login, try free, sign up, show the password, the
 // BuyFullVersion screen; through the example's scenes with the player's commands.
 using System.IO;
 using UnityEngine;

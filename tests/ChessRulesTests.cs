@@ -1,4 +1,4 @@
-// The chess engine's commands as PlayChess uses them (job 34), and the rules the jobs rest on:
+// The chess engine's commands as PlayChess uses them, and the rules the game rests on:
 // the guide's moves, reading a level's moves, the engine's legal moves and game states.
 using System;
 using System.Collections.Generic;

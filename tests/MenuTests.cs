@@ -1,4 +1,4 @@
-// Jobs 6-11 and 29-32: menu, world selection, map, parental gate, package panel, instructions,
+// Menu, world selection, map, parental gate, package panel, instructions,
 // settings, translations, music and sound, the in-app browser samples; through the example's
 // scenes with the player's commands.
 using System.Linq;

@@ -1,4 +1,4 @@
-// The game modes (jobs 12-22), each played from the Game scene as the player plays it.
+// The game modes, each played from the Game scene as the player plays it.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Play chess (jobs 23-24), moving pieces (25), the overlays (26), timers (27) and progress (28),
+// Play chess, moving pieces, the overlays, timers and progress,
 // through the Game scene as the player uses it.
 using System.Linq;
 using UnityEngine;

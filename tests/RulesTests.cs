@@ -1,4 +1,4 @@
-// The rules the jobs rest on: stars, rating and piece rank, best results kept, right-to-left
+// The rules the game rests on: stars, rating and piece rank, best results kept, right-to-left
 // names and texts, the save format.
 using System.IO;
 using System.Linq;
