@@ -17,9 +17,7 @@ public class BishopGuide : IGuide
             }
             else break;
         }
-        // k + 1 + r - (r--) reads r before the decrement and cancels out, so k rises by 1 while r
-        // falls by 1. Example: k=3,r=5 gives k=4,r=4.
-        for (int k = column + 1, r = row - 1; k < 8 && r >= 0; k = k + 1 + r - (r--))
+        for (int k = column + 1, r = row - 1; k < 8 && r >= 0; k++, r--)
         {
             if (Board.CellIsFree(k, r) || Board.CellCanBeEaten(k, r, color))
             {
@@ -28,8 +26,7 @@ public class BishopGuide : IGuide
             }
             else break;
         }
-        // Same trick: k falls by 1 while r++ raises r by 1.
-        for (int k = column - 1, r = row + 1; k >= 0 && r < 8; k = k - 1 + r - (r++))
+        for (int k = column - 1, r = row + 1; k >= 0 && r < 8; k--, r++)
         {
             if (Board.CellIsFree(k, r) || Board.CellCanBeEaten(k, r, color))
             {
@@ -38,7 +35,7 @@ public class BishopGuide : IGuide
             }
             else break;
         }
-        for (int k = column + 1, r = row + 1; k < 8 && r < 8; k = k + 1 + r - (r++))
+        for (int k = column + 1, r = row + 1; k < 8 && r < 8; k++, r++)
         {
             if (Board.CellIsFree(k, r) || Board.CellCanBeEaten(k, r, color))
             {

@@ -15,9 +15,9 @@ public class ChooseMap : MonoBehaviour {
 
 	void LoadStats() {
 		for (int i = 0; i < Globals.numWorlds; i++) {
-			GameObject gameObject = GameObject.Find ("StatsMap"+i).gameObject;
-			GameObject numStarsText = gameObject.transform.Find ("numStars").gameObject;
-			GameObject numCupsText = gameObject.transform.Find ("numCups").gameObject;
+			GameObject stats = GameObject.Find ("StatsMap"+i);
+			GameObject numStarsText = stats.transform.Find ("numStars").gameObject;
+			GameObject numCupsText = stats.transform.Find ("numCups").gameObject;
 			User user = SaveLoad.savedUser;
 			// Each problem can earn up to three stars, so the total is the problem count times 3.
 			// For example, 20 problems shows "x/60".

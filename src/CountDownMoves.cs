@@ -26,7 +26,7 @@ public class CountDownMoves : MonoBehaviour {
         // The tick sound plays once each for the last three moves.
         ticked = 3;
 
-        countDown.text.gameObject.GetComponent<Text>().text = numMoves.ToString ();
+        countDown.text.GetComponent<Text>().text = numMoves.ToString ();
     }
 
     public void Moved () {

@@ -39,7 +39,6 @@ public class DarkBoard : MonoBehaviour
             transform.GetComponent<SpriteRenderer>().material.color = newColor;
             yield return null;
         }
-        Color newColor2 = new Color(1, 1, 1, aValue);
-        transform.GetComponent<SpriteRenderer>().material.color = newColor2;
+        transform.GetComponent<SpriteRenderer>().material.color = new Color(1, 1, 1, aValue);
     }
 }

@@ -184,8 +184,7 @@ public class Files : MonoBehaviour {
 
     public static Dictionary<string, object> GetProblem(int numPosition)
     {
-        Dictionary<string, object> problem = (Dictionary<string, object>)problems[numPosition];
-        return problem;
+        return (Dictionary<string, object>)problems[numPosition];
     }
 
     public static string GetMode(int numPosition)
@@ -204,9 +203,7 @@ public class Files : MonoBehaviour {
     /// </summary>
     public static int GetPlayChessDifficulty(int numPosition)
     {
-        var problem = GetProblem(numPosition);
-        var diff = problem["difficulty"];
-        return int.Parse(string.Format("{0}", diff));
+        return int.Parse(string.Format("{0}", GetProblem(numPosition)["difficulty"]));
     }
 
     /// <summary>
@@ -215,9 +212,9 @@ public class Files : MonoBehaviour {
     public static string GetPlayChessPosition(int numPosition)
     {
         return (string)GetProblem(numPosition)["positionBefore"] +
-               (char)32 +
+               ' ' +
                (string)GetProblem(numPosition)["position"] +
-               (char)32 + 
+               ' ' + 
                (string)GetProblem(numPosition)["positionAfter"]; 
     }
 

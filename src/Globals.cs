@@ -149,9 +149,9 @@ public static class Globals {
 
 
     public static void LoadText(GameObject textObject) {
-        if (dic.ContainsKey(textObject.name.Replace("Text_", string.Empty).ToString())) {
+        if (dic.ContainsKey(textObject.name.Replace("Text_", string.Empty))) {
             try {
-                var text = dic[(textObject.name.Replace("Text_", string.Empty).ToString())][SaveLoad.savedUser.language];
+                var text = dic[textObject.name.Replace("Text_", string.Empty)][SaveLoad.savedUser.language];
                 var font = Fonts.fonts[SaveLoad.savedUser.language];
                
                 if (SaveLoad.savedUser.language == 0 || SaveLoad.savedUser.language == 9) {
@@ -159,7 +159,7 @@ public static class Globals {
                 }
                 if (text.Length == 0) {
                     Debug.Log("No translation in current language, taking English text: "+textObject.name);
-                    text = dic[(textObject.name.Replace("Text_", string.Empty).ToString())][1];
+                    text = dic[textObject.name.Replace("Text_", string.Empty)][1];
                     font = Fonts.fonts[1];
                 }
                 textObject.GetComponent<Text>().text = text;

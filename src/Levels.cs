@@ -124,8 +124,7 @@ public class Levels : MonoBehaviour {
 
 	public void PanelLevelClick(int num) {
 		Sounds.UIClick ();
-		int tmpnum = num;
-		Game.numLevel = tmpnum;
+		Game.numLevel = num;
 		Game.numLevelPackage = numPackage;
 		Game.mode = "Puzzles";
 		SceneManager.LoadScene ("Game");

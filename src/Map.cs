@@ -63,7 +63,7 @@ public class Map : MonoBehaviour {
 		int numLevels = Files.files [Levels.numWorld].Length;
 		backgroundLevels = new List<GameObject> ();
 		for (int i = 0; i < numLevels; i++) {
-			backgroundLevels.Add(GameObject.Find ("Level_"+i).gameObject);
+			backgroundLevels.Add(GameObject.Find ("Level_"+i));
 		}
 
 		for (int i = 0; i < numLevels; i++) {

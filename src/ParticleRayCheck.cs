@@ -38,7 +38,7 @@ public class ParticleRayCheck : MonoBehaviour {
         bolt.GetComponent<ParticleSystem>().startSize = distanceStart;
         
         bolt.GetComponent<ParticleSystem>().startRotation += angle;
-        GetComponent<ParticleSystem>().startSize *= 1 * distanceStart / originalStartSize;
+        GetComponent<ParticleSystem>().startSize *= distanceStart / originalStartSize;
         
         
         GetComponent<ParticleSystem>().Play();

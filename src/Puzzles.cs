@@ -141,7 +141,7 @@ public class Puzzles : GameMode {
         } else {
             
             Board.MoveCellObject (piece, Game.moveFrom [0], Game.moveFrom [1]);
-            piece.MoveToCell ((int)piece.x, (int)piece.y);
+            piece.MoveToCell (piece.x, piece.y);
 
             Game.instance.Mistake ();
         }

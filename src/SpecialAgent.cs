@@ -143,8 +143,8 @@ public class SpecialAgent : GameMode {
                     Piece piece = cell.GetComponent<Piece> ();
 
                     if (piece.piece == "King" && piece.color == "White") {
-                        whiteKingX = (int)piece.x;
-                        whiteKingY = (int)piece.y;
+                        whiteKingX = piece.x;
+                        whiteKingY = piece.y;
                     }
                 }
             }
@@ -165,7 +165,7 @@ public class SpecialAgent : GameMode {
                         Guide.CreateGuide (piece, true);
 
                         if (Guide.IsInGuide (whiteKingX, whiteKingY)) {
-                            guideCells.Add (new int[] {(int)piece.x, (int)piece.y, whiteKingX, whiteKingY});
+                            guideCells.Add (new int[] {piece.x, piece.y, whiteKingX, whiteKingY});
                         }
 
                         Guide.CleanGuide ();
@@ -210,7 +210,7 @@ public class SpecialAgent : GameMode {
 
                     if (piece.piece == "King" && piece.color == "White") {
                         
-                        if (Guide.IsInGuide ((int)piece.x, (int)piece.y)) {
+                        if (Guide.IsInGuide (piece.x, piece.y)) {
 
                             Guide.CleanGuide ();
                             return true;
@@ -257,7 +257,7 @@ public class SpecialAgent : GameMode {
             }
 
             // Random.Range with ints excludes the upper bound, so the pick stays inside its slice.
-            positionWith = Random.Range (startInterval + 0, startInterval + endInterval);
+            positionWith = Random.Range (startInterval, startInterval + endInterval);
             randArr.Add (positionWith);
             startInterval += endInterval;
         }
@@ -297,8 +297,8 @@ public class SpecialAgent : GameMode {
 
                     if (piece.piece == "King" && piece.color == "White") {
                         // The king's start; PieceMoved stores each moving piece's own square before its move.
-                        originalX = (int)piece.x;
-                        originalY = (int)piece.y;
+                        originalX = piece.x;
+                        originalY = piece.y;
                     }
                 }
             }
