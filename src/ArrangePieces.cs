@@ -49,12 +49,12 @@ public class ArrangePieces : GameMode
     }
     void HideGuides()
     {
-        GameObject[,] boardArray = Guide.guideArray;
+        GameObject[,] guideArray = Guide.guideArray;
         for (int y = 0; y < 8; y++)
         {
             for (int x = 0; x < 8; x++)
             {
-                boardArray[x, y].GetComponent<SpriteRenderer>().enabled = false;
+                guideArray[x, y].GetComponent<SpriteRenderer>().enabled = false;
             }
         }
     }
@@ -89,7 +89,7 @@ public class ArrangePieces : GameMode
     /// </summary>
     private bool IsStartingPosition()
     {
-        string[,] array = new string[8, 2]
+        string[,] startingPieces = new string[8, 2]
         {
             { "Pawn", "Rook" },
             { "Pawn", "Knight" },
@@ -107,7 +107,7 @@ public class ArrangePieces : GameMode
             {
                 GameObject g = boardArray[i, j + 6];
                 // Presumes every object on these rows has a Piece component.
-                if (g == null || g.GetComponent<Piece>().piece != array[i, j]) return false;
+                if (g == null || g.GetComponent<Piece>().piece != startingPieces[i, j]) return false;
             }
         }
         return true;

@@ -32,10 +32,10 @@ public class BackgroundMusic : MonoBehaviour
             instance = this;
         }
         DontDestroyOnLoad(this.gameObject);
-        // The object must carry at least two AudioSource components, otherwise game[1] throws.
-        AudioSource[] game = GetComponents<AudioSource>();
-        sourceLobby = game[0];
-        sourceGame = game[1];
+        // The object must carry at least two AudioSource components, otherwise sources[1] throws.
+        AudioSource[] sources = GetComponents<AudioSource>();
+        sourceLobby = sources[0];
+        sourceGame = sources[1];
         sourceLobby.clip = lobbyMusic;
         sourceGame.clip = gameMusic;
     }

@@ -29,24 +29,24 @@ public class Coordinates : GameMode
 
         // The first knight sits on (6,7); this is also stored as the current target, so the first
         // real target is drawn by CreateRandomProblem.
-        int randRow = 7;
-        int randCol = 6;
+        int startRow = 7;
+        int startCol = 6;
         
-        column = randCol;
-        row = randRow;
-        Board.instance.AddPiece(randCol, randRow, "Knight", "White");
+        column = startCol;
+        row = startRow;
+        Board.instance.AddPiece(startCol, startRow, "Knight", "White");
         
         GetReady.GetReadyStart();        
     }
 
     void HideGuides()
     {
-        GameObject[,] boardArray = Guide.guideArray;
+        GameObject[,] guideArray = Guide.guideArray;
         for (int y = 0; y < 8; y++)
         {
             for (int x = 0; x < 8; x++)
             {
-                boardArray[x, y].GetComponent<SpriteRenderer>().enabled = false;
+                guideArray[x, y].GetComponent<SpriteRenderer>().enabled = false;
             }
         }
     }

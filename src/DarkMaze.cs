@@ -41,13 +41,13 @@ public class DarkMaze : GameMode
     }
     private void HideGuides()
     {
-        GameObject[,] boardArray = Guide.guideArray;
+        GameObject[,] guideArray = Guide.guideArray;
         // Guide.guideArray is assumed to be at least 8 by 8.
         for (int j = 0; j < 8; j++)
         {
             for (int i = 0; i < 8; i++)
             {
-                boardArray[i, j].GetComponent<SpriteRenderer>().enabled = false;
+                guideArray[i, j].GetComponent<SpriteRenderer>().enabled = false;
             }
         }
     }

@@ -48,8 +48,8 @@ public class GameButtons : MonoBehaviour {
 			if (Game.mode == "PlayChess") {
 				// In play-chess, numStars is the result: 1 lose, 2 draw, 3 win. Any other value
 				// throws IndexOutOfRangeException.
-				string[] modes = new string[]{ "lose", "draw", "win" };
-				levelClearedText.name = "Text_" + modes [numStars - 1];
+				string[] results = new string[]{ "lose", "draw", "win" };
+				levelClearedText.name = "Text_" + results [numStars - 1];
 			}
 			Globals.LoadAllText ();
 		} else {

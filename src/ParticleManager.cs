@@ -31,8 +31,8 @@ public class ParticleManager : MonoBehaviour {
 	public void CreateCheckParticle(int x, int y, int newX, int newY, bool isTarget = false) {
 		// The effect is placed halfway between the two cells, and the ParticleRayCheck receives
 		// both endpoints.
-		GameObject particle2 = Instantiate(checkParticle, Vector2.Lerp(Board.GetCellPosition(x,y), Board.GetCellPosition(newX,newY),0.5f), Game.instance.gameObject.transform.rotation);
-		ParticleRayCheck particle = particle2.GetComponent<ParticleRayCheck> ();
+		GameObject checkObject = Instantiate(checkParticle, Vector2.Lerp(Board.GetCellPosition(x,y), Board.GetCellPosition(newX,newY),0.5f), Game.instance.gameObject.transform.rotation);
+		ParticleRayCheck particle = checkObject.GetComponent<ParticleRayCheck> ();
 		particle.isTarget = isTarget;
 		particle.x = x;
 		particle.y = y;
@@ -113,9 +113,9 @@ public class ParticleManager : MonoBehaviour {
 	/// </summary>
 	internal void UnActiveFireParticles()
 	{
-		foreach (var VARIABLE in Fires)
+		foreach (var fire in Fires)
 		{
-			VARIABLE.SetActive (false);
+			fire.SetActive (false);
 		}
 		Explosion.SetActive (false);
 	}

@@ -111,9 +111,9 @@ public class PlayChess : GameMode {
 
         // When a promotion dialog opens, the computer's reply waits until the player picks a
         // piece.
-        bool p = Promotion (piece, piece.x, piece.y, newX, newY);
+        bool promotionOpened = Promotion (piece, piece.x, piece.y, newX, newY);
 
-        if (!p) {
+        if (!promotionOpened) {
             RunComputer ();
         }
     }
@@ -163,21 +163,21 @@ public class PlayChess : GameMode {
         // Reads the move just added by ComputerMoved.
         string move = moves [moves.Count - 1]; 
 
-        int[] MoveFrom = FromUCIMove (move);
+        int[] squares = FromUCIMove (move);
 
-        Piece piece = Board.boardArray [MoveFrom [0], MoveFrom [1]].GetComponent<Piece> ();
+        Piece piece = Board.boardArray [squares [0], squares [1]].GetComponent<Piece> ();
 
-        if (EnPassant (piece, piece.x, piece.y, MoveFrom [2], MoveFrom [3])) {
+        if (EnPassant (piece, piece.x, piece.y, squares [2], squares [3])) {
             // Black captures en passant downward, so the taken white pawn is one row above the
             // target (y - 1).
-            Board.RemoveCellObject (MoveFrom [2], MoveFrom [3] - 1);
-            ParticleManager.particleManager.CreateTakePieceParticle (MoveFrom [2], MoveFrom [3] - 1, false);
+            Board.RemoveCellObject (squares [2], squares [3] - 1);
+            ParticleManager.particleManager.CreateTakePieceParticle (squares [2], squares [3] - 1, false);
             PieceAndMonster.instance.AnimateMonster ();
         }
 
-        Castling (piece, piece.x, piece.y, MoveFrom [2], MoveFrom [3]);
+        Castling (piece, piece.x, piece.y, squares [2], squares [3]);
         
-        piece.MoveToCellComputer (MoveFrom [2], MoveFrom [3]);
+        piece.MoveToCellComputer (squares [2], squares [3]);
 
         // A fifth UCI character, as in "e2e1q", names the promotion piece.
         ComputerPromotion (piece, move);
@@ -280,11 +280,11 @@ public class PlayChess : GameMode {
     /// <summary>
     /// Unknown characters still play the particle but leave the piece unchanged.
     /// </summary>
-    public static void PromotePiece (Piece piece, char p) {
+    public static void PromotePiece (Piece piece, char pieceLetter) {
 
         ParticleManager.particleManager.CreatePromotionParticle (piece.x, piece.y);
 
-        switch (p) {
+        switch (pieceLetter) {
         case 'n':
             piece.ChangePiece ("Knight");
             break;
@@ -303,9 +303,9 @@ public class PlayChess : GameMode {
         }
     }
 
-    public static void PromotePiece (Piece piece, string p) {
+    public static void PromotePiece (Piece piece, string pieceName) {
         ParticleManager.particleManager.CreatePromotionParticle (piece.x, piece.y);
-        piece.ChangePiece (p);
+        piece.ChangePiece (pieceName);
     }
 
     /// <summary>
@@ -334,10 +334,10 @@ public class PlayChess : GameMode {
             // moves.
             foreach (string move in legalMoves) {
 
-                int[] UCI_move = FromUCIMove (move);
+                int[] squares = FromUCIMove (move);
 
-                if ((UCI_move [0] == piece.x) && (UCI_move [1] == piece.y)) {
-                    Guide.AddCell (UCI_move [2], UCI_move [3]);
+                if ((squares [0] == piece.x) && (squares [1] == piece.y)) {
+                    Guide.AddCell (squares [2], squares [3]);
                 }
             }
         } else {

@@ -108,9 +108,9 @@ public class PointsSlider : MonoBehaviour
         }
 
         // Cast to float so the ratio is not integer division; e.g. 7 of 10 gives 0.7.
-        int diff = Globals.CalculateStars((float)value / maxValue);
+        int starsReached = Globals.CalculateStars((float)value / maxValue);
 
-        for (int i = 0; i < diff; i++)
+        for (int i = 0; i < starsReached; i++)
         {
             AddStar(i);
         }

@@ -242,24 +242,24 @@ public class SpecialAgent : GameMode {
         }
 
         int leftover = numProblems % 10;
-        int numInterval = (numProblems - leftover) / 10;
+        int baseSize = (numProblems - leftover) / 10;
 
-        int positionWith;
+        int problem;
 
         int startInterval = 0;
 
         for (int i = 0; i < 10; i++) {
             
-            int endInterval = numInterval;
+            int intervalSize = baseSize;
 
             if (i < leftover) {
-                endInterval += 1;
+                intervalSize += 1;
             }
 
             // Random.Range with ints excludes the upper bound, so the pick stays inside its slice.
-            positionWith = Random.Range (startInterval, startInterval + endInterval);
-            randArr.Add (positionWith);
-            startInterval += endInterval;
+            problem = Random.Range (startInterval, startInterval + intervalSize);
+            randArr.Add (problem);
+            startInterval += intervalSize;
         }
     }
 

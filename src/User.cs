@@ -74,9 +74,9 @@ public class User
                 var package = world.packages[j];
                 // The levels array comes from PackageSave itself; its length sets how many levels
                 // a package has here.
-                int[] temp = package.levels;
-                for (int k = 0; k < temp.Length; k++)
-                    temp[k] = 0;
+                int[] levels = package.levels;
+                for (int k = 0; k < levels.Length; k++)
+                    levels[k] = 0;
             }
         }
     }
