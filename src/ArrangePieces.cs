@@ -39,7 +39,7 @@ public class ArrangePieces : GameMode
         int[] limitTimes = new int[] { 0, 2, 4, 5, 7, 9, 11, 12, 14, 16 };
         TimeTrialStars.AddStar();
         Sounds.WinSound();
-        if (TimeTrialStars.numStars == 10)
+        if (TimeTrialStars.numStars == Globals.TimeTrialNumProblems)
         {
             SaveLoad.savedUser.CompletedTimeTrial(Levels.numWorld, Game.numLevelPackage, TimeTrialStars.numStars);
             GameButtons.instance.Invoke("TimeTrialFinishedLoad", 2);
@@ -140,17 +140,17 @@ public class ArrangePieces : GameMode
         randArr = new List<int>();
         int numPositions = Files.GetNumProblems();
 
-        if (numPositions < 10)
+        if (numPositions < Globals.TimeTrialNumProblems)
         {
             Debug.LogError("not enough problems for test");
             return;
         }
 
-        int modPositions = numPositions % 10;
-        int quotPositions = (numPositions - modPositions) / 10;
+        int modPositions = numPositions % Globals.TimeTrialNumProblems;
+        int quotPositions = (numPositions - modPositions) / Globals.TimeTrialNumProblems;
 
         int startRange = 0;
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Globals.TimeTrialNumProblems; i++)
         {
             int currentRange = quotPositions;
             if (i < modPositions) currentRange++;

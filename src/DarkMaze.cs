@@ -60,7 +60,7 @@ public class DarkMaze : GameMode
         Sounds.WinSound();
         // Ten matches the ten indices built in CreateRandomArraySpace, so randArr is never read
         // past its end.
-        if (TimeTrialStars.numStars == 10)
+        if (TimeTrialStars.numStars == Globals.TimeTrialNumProblems)
         {
             SaveLoad.savedUser.CompletedTimeTrial(Levels.numWorld, Game.numLevelPackage, TimeTrialStars.numStars);
             GameButtons.instance.Invoke("TimeTrialFinishedLoad", 2);
@@ -121,15 +121,15 @@ public class DarkMaze : GameMode
         int numProblems = Files.GetNumProblems();
         // With fewer than ten problems randArr stays empty, and the first CreateRandomProblem call
         // will throw on the index.
-        if (numProblems < 10)
+        if (numProblems < Globals.TimeTrialNumProblems)
         {
             Debug.LogError("not enough problems for test");
             return;
         }
-        int remainder = numProblems % 10;
-        int numIndexesInGroup = (numProblems - remainder) / 10;
+        int remainder = numProblems % Globals.TimeTrialNumProblems;
+        int numIndexesInGroup = (numProblems - remainder) / Globals.TimeTrialNumProblems;
         int start = 0;
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Globals.TimeTrialNumProblems; i++)
         {
             int num = numIndexesInGroup;
             if (i < remainder)

@@ -49,7 +49,7 @@ public class EatAll : GameMode
         TimeTrialStars.AddStar();
         Sounds.WinSound();
         // Ten matches the ten indices in randArr, so the round stops before the list runs out.
-        if (TimeTrialStars.numStars == 10)
+        if (TimeTrialStars.numStars == Globals.TimeTrialNumProblems)
         {
             SaveLoad.savedUser.CompletedTimeTrial(Levels.numWorld, Game.numLevelPackage, TimeTrialStars.numStars); 
             GameButtons.instance.Invoke("TimeTrialFinishedLoad", 2f); 
@@ -225,15 +225,15 @@ public class EatAll : GameMode
         randArr = new List<int>();
         int numProblems = Files.GetNumProblems();
         // When this returns early, randArr is empty and the next CreateRandomProblem will throw.
-        if(numProblems<10)
+        if(numProblems<Globals.TimeTrialNumProblems)
         {
             Debug.LogError("not enough problems for test");
             return;
         }
-        int remainder = numProblems%10;
-        int numIndexesInGroup = (numProblems - remainder)/10;
+        int remainder = numProblems%Globals.TimeTrialNumProblems;
+        int numIndexesInGroup = (numProblems - remainder)/Globals.TimeTrialNumProblems;
         int start = 0;
-        for (int i = 0; i<10; i++)
+        for (int i = 0; i<Globals.TimeTrialNumProblems; i++)
         {
             int num = numIndexesInGroup;
             if (i < remainder)

@@ -45,7 +45,7 @@ public class EatAll2 : GameMode
         PieceAndMonster.instance.AnimatePiece();
         TimeTrialStars.AddStar();
         // Unlike EatAll, the win sound plays only when the round of ten is finished.
-        if (TimeTrialStars.numStars == 10)
+        if (TimeTrialStars.numStars == Globals.TimeTrialNumProblems)
         {
             Sounds.instance.Play(Sounds.instance.winSound);
             SaveLoad.savedUser.CompletedTimeTrial(Levels.numWorld, Game.numLevelPackage, TimeTrialStars.numStars); 
@@ -206,15 +206,15 @@ public class EatAll2 : GameMode
     {
         randArr = new List<int>();
         int numProblems = Files.GetNumProblems();
-        if(numProblems<10)
+        if(numProblems<Globals.TimeTrialNumProblems)
         {
             Debug.LogError("not enough problems for test");
             return;
         }
-        int remainder = numProblems%10;
-        int numIndexesInGroup = (numProblems - remainder)/10;
+        int remainder = numProblems%Globals.TimeTrialNumProblems;
+        int numIndexesInGroup = (numProblems - remainder)/Globals.TimeTrialNumProblems;
         int start = 0;
-        for (int i = 0; i<10; i++)
+        for (int i = 0; i<Globals.TimeTrialNumProblems; i++)
         {
             int num = numIndexesInGroup;
             if (i < remainder)

@@ -62,7 +62,7 @@ public class SpecialAgent : GameMode {
         Sounds.WinSound ();
 
         // Ten stars means all ten problems were solved.
-        if (TimeTrialStars.numStars == 10) {
+        if (TimeTrialStars.numStars == Globals.TimeTrialNumProblems) {
         
             SaveLoad.savedUser.CompletedTimeTrial (Levels.numWorld, Game.numLevelPackage, TimeTrialStars.numStars);
             GameButtons.instance.Invoke ("TimeTrialFinishedLoad", 2f);
@@ -234,21 +234,21 @@ public class SpecialAgent : GameMode {
             
         int numProblems = Files.GetNumProblems ();
 
-        if (numProblems < 10) {
+        if (numProblems < Globals.TimeTrialNumProblems) {
             
             // With fewer than ten problems randArr stays empty and CreateRandomProblem will throw.
             Debug.LogError ("not enough problems for test");
             return;
         }
 
-        int leftover = numProblems % 10;
-        int baseSize = (numProblems - leftover) / 10;
+        int leftover = numProblems % Globals.TimeTrialNumProblems;
+        int baseSize = (numProblems - leftover) / Globals.TimeTrialNumProblems;
 
         int problem;
 
         int startInterval = 0;
 
-        for (int i = 0; i < 10; i++) {
+        for (int i = 0; i < Globals.TimeTrialNumProblems; i++) {
             
             int intervalSize = baseSize;
 

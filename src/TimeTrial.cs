@@ -49,7 +49,7 @@ public class TimeTrial : Puzzles
 
         TimeTrialStars.AddStar();
         // Ten matches the ten entries picked for randArr, so numStars never indexes past the list.
-        if(TimeTrialStars.numStars == 10)
+        if(TimeTrialStars.numStars == Globals.TimeTrialNumProblems)
         {
             Sounds.WinSound();
             SaveLoad.savedUser.CompletedTimeTrial(Levels.numWorld, Game.numLevelPackage, TimeTrialStars.numStars);
@@ -80,7 +80,7 @@ public class TimeTrial : Puzzles
     internal static void CreateRandomArray()
     {
         randArr = new List<int>();
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Globals.TimeTrialNumProblems; i++)
         {
             int n = Random.Range(0, Files.GetNumProblems());
             while (randArr.Contains(n) || Files.GetMode(n) != "Puzzles")
@@ -99,17 +99,17 @@ public class TimeTrial : Puzzles
     {
         randArr = new List<int>();
         int numProblems = Files.GetNumProblems();
-        if(numProblems < 10)
+        if(numProblems < Globals.TimeTrialNumProblems)
         {
             Debug.LogError("not enough problems for test");
             // Leaves randArr empty, so CreateRandomProblem would fail on its first index.
             return;
         }
-        int remainder = numProblems % 10;
+        int remainder = numProblems % Globals.TimeTrialNumProblems;
         //e.g numProblems = 152, remainder = 2, baseSize = 15 so we have 2 ranges of size 16 and 8 of 15.
-        int baseSize = (numProblems - remainder) / 10;
+        int baseSize = (numProblems - remainder) / Globals.TimeTrialNumProblems;
         int counter = 0;
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Globals.TimeTrialNumProblems; i++)
         {
             int n = baseSize;
             if(i < remainder)

@@ -108,8 +108,8 @@ public class User
             worlds[numWorld].packages[numLevelPackage].test = numStars;
             save = true;
         }
-        // Only a score of 10 records the remaining seconds, apart from the play-chess result.
-        if (numStars == 10)
+        // Only a full score records the remaining seconds, apart from the play-chess result.
+        if (numStars == Globals.TimeTrialNumProblems)
         {
             int seconds = (int)System.Math.Round(CountDownTime.timer);
             if (seconds > worlds[numWorld].packages[numLevelPackage].testTime)
