@@ -59,8 +59,7 @@ public class SplashScreen : MonoBehaviour
 
 
                 //Convert the text of the file to bytes
-                string TextContents = userSave.text;
-                MemoryStream stream = new MemoryStream(System.Convert.FromBase64String(TextContents));
+                MemoryStream stream = new MemoryStream(System.Convert.FromBase64String(userSave.text));
                 User user = (User)serializer.Deserialize(stream);
 
                 Users users = new Users(true);
@@ -78,7 +77,7 @@ public class SplashScreen : MonoBehaviour
                 if (user.worlds.Length < Globals.numWorlds)
                 {
                     int worldLength = user.worlds.Length;
-                    System.Array.Resize<WorldSave>(ref user.worlds, 8);
+                    System.Array.Resize<WorldSave>(ref user.worlds, Globals.numWorlds);
 
                     for (int j = worldLength; j < Globals.numWorlds; j++)
                     {
