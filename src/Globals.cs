@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-#if !UNITY_WEBGL
-#endif
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
